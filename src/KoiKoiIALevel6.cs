@@ -1,0 +1,187 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class KoiKoiIALevel6 : KoiKoiIALevel {
+
+	List<int> wantedValues = new List<int> ();
+	List<int> wantedIds = new List<int> ();
+	List<Card> baCardsWanted = new List<Card> ();
+	List<Card> handCardsWanted = new List<Card> ();
+
+	public override int Level ()
+	{
+		return 6;
+	}
+
+	public override Card Play ()
+	{
+		wantedValues = new List<int> ();
+		wantedIds = new List<int> ();
+		baCardsWanted = new List<Card> ();
+		handCardsWanted = new List<Card> ();
+		CardsWanted (Opponent.playerZone);
+		BaCardsWanted ();
+		HandCardsWanted ();
+		Card cardToPlay = null;
+		if (handCardsWanted.Count == 0) {
+			List<Card> cardsWithSameMonth = new List<Card> ();
+			foreach (Card c in Ba.Cards) {
+				foreach (Card cardInHand in Player.Hand.Cards) {
+					if (cardInHand.Month == c.Month) {
+						cardsWithSameMonth.Add (cardInHand);
+					}
+				}
+			}
+			foreach (Card c in cardsWithSameMonth) {
+				if (c.Id == 32 || c.Points == 20) {
+					cardToPlay = c;
+					break;
+				}
+			}
+			if (cardToPlay == null && cardsWithSameMonth.Count > 0) {
+				cardToPlay = cardsWithSameMonth [Random.Range (0, cardsWithSameMonth.Count)];
+			}
+		} else {
+			cardToPlay = handCardsWanted [Random.Range (0, handCardsWanted.Count)];
+		}
+
+		if (cardToPlay == null) {			
+			cardToPlay = Player.Hand.Cards [Random.Range (0, Player.Hand.Cards.Count)];
+		}
+		return cardToPlay;
+	}
+
+	void CardsWanted (CardStack pz)
+	{
+		List<Card> cardsWanted = new List<Card> ();
+		cardsWanted = pz.CardsByPoints (1, null);
+		if (cardsWanted.Count == 9) {
+			wantedValues.Add (1);
+		}
+		cardsWanted = pz.CardsByPoints (5, null);
+		if (cardsWanted.Count == 4) {
+			wantedValues.Add (5);
+		}
+		cardsWanted = pz.CardsByPoints (10, null);
+		if (cardsWanted.Count == 4) {
+			wantedValues.Add (10);
+		}
+		List<Card> cardsWanted2 = pz.CardsById (new List<int>{ 21, 33, 37 });
+		if (cardsWanted2.Count == 2) {
+			wantedIds.Add (21);
+			wantedIds.Add (33);
+			wantedIds.Add (37);
+		}
+		cardsWanted2 = pz.CardsById (new List<int>{ 1, 5, 9 });
+		if (cardsWanted2.Count == 2) {
+			wantedIds.Add (1);
+			wantedIds.Add (5);
+			wantedIds.Add (9);
+		}
+		cardsWanted2 = pz.CardsById (new List<int>{ 20, 24, 36 });
+		if (cardsWanted2.Count == 2) {
+			wantedIds.Add (20);
+			wantedIds.Add (24);
+			wantedIds.Add (36);
+		}
+		List<Card> cardsWanted3 = pz.CardsByPoints (20, null);
+		if (cardsWanted3.Count == 4) {
+			wantedValues.Add (20);
+		} else if (pz.CardsByPoints (20, null).Count == 3 && pz.HasCard (44)) {
+			wantedValues.Add (20);
+		} else if (pz.CardsByPoints (20, null).Count == 3 && !pz.HasCard (44)) {
+			wantedValues.Add (20);
+		} else if (pz.CardsByPoints (20, null).Count == 2 && !pz.HasCard (44)) {
+			wantedValues.Add (20);
+		}
+	}
+
+	void BaCardsWanted ()
+	{		
+		foreach (Card c in Ba.Cards) {
+			foreach (int i in wantedValues) {
+				if (c.Points == i) {
+					this.baCardsWanted.Add (c);
+				}
+			}
+			foreach (int i in wantedIds) {
+				if (c.Id == i) {
+					baCardsWanted.Add (c);
+				}
+			}			
+		}
+
+	}
+
+	void HandCardsWanted ()
+	{		
+		foreach (Card c in Player.Hand.Cards) {
+			foreach (int i in wantedValues) {
+				if (c.Points == i) {
+					this.handCardsWanted.Add (c);
+				}
+			}
+			foreach (int i in wantedIds) {
+				if (c.Id == i) {
+					handCardsWanted.Add (c);
+				}
+			}
+			foreach(Card cardBa in baCardsWanted) {
+				if (cardBa.Month == c.Month) {
+					handCardsWanted.Add (c);
+				}
+			}
+		}
+	}
+
+	public override Card ChooseCardFromBa (List<Card> cards)
+	{
+		CardsWanted (Player.playerZone);
+		CardsWanted (Opponent.playerZone);
+		BaCardsWanted ();
+		Card cardWanted = null;
+		foreach (Card c in this.baCardsWanted) {
+			if (c.Points == 20) {
+				cardWanted = c;
+				break;
+			}
+		}
+		if (cardWanted == null) {
+			foreach (Card c in cards) {
+				if (c.Points == 20) {
+					cardWanted = c;
+					break;
+				}
+			}
+		}
+		if (cardWanted == null && this.baCardsWanted.Count > 0) {
+			cardWanted = this.baCardsWanted [Random.Range (0, this.baCardsWanted.Count)];
+		}
+		if (cardWanted == null || !cards.Contains (cardWanted)) {
+			cardWanted = cards [Random.Range (0, cards.Count)];
+		}
+		return cardWanted;
+	}
+
+	public override bool ChooseKoiKoi (KoiKoiController controller, int roundPoints)
+	{
+		int coinsPlayer = KoiKoiController.instance.players [0].Coins;
+		int coinsAI = KoiKoiController.instance.players [1].Coins;
+		if (coinsAI > coinsPlayer) {
+			return false;
+		} else {
+			if (controller.Round > 4 && (coinsAI + roundPoints) < (coinsPlayer - roundPoints)) {
+				return true;
+			}
+			if ((controller.Round <= 4 && wantedValues.Count > 1) || wantedIds.Count > 1) {
+				return true;
+			}
+			int r3 = Random.Range (0, 3);
+			if (r3 == 0) {
+				return true;
+			}
+			return false;
+		}
+	}
+
+}
