@@ -70,6 +70,7 @@ namespace UnityEngine
         public static void LoadSceneNow(string name)
         {
             Clear();
+            QuitRequested = false;
             SceneName = name;
             loading++;
             bool known;

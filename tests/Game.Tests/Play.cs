@@ -1,0 +1,56 @@
+// Test helper: starts the example's engine on a scene in a fresh data folder and runs typed commands,
+// capturing what the program prints.
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Play
+{
+    /// <summary>A new empty data folder.</summary>
+    public static string NewData()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    /// <summary>Starts the program on a scene, as its start command does, and returns what it printed.</summary>
+    public static string Start(string scene, int seed, string data)
+    {
+        // Save keeps the level file it read once per program run: a new run reads it again.
+        typeof(Save).GetField("isLoading", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        Engine.Exceptions.Clear();
+        return Capture(() => {
+            Application.persistentDataPath = data;
+            Lang.Update();
+            Program.Start(scene, seed, data);
+        });
+    }
+
+    /// <summary>Runs command lines and returns what they printed.</summary>
+    public static string Run(params string[] commands)
+    {
+        return Capture(() => {
+            foreach (string c in commands)
+                if (!Commands.Execute(c))
+                    break;
+        });
+    }
+
+    static string Capture(Action action)
+    {
+        TextWriter old = Console.Out;
+        StringWriter sw = new StringWriter();
+        Console.SetOut(sw);
+        try {
+            action();
+        } finally {
+            Console.SetOut(old);
+        }
+        return sw.ToString();
+    }
+}
