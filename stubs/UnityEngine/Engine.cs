@@ -17,6 +17,8 @@ namespace UnityEngine
         public static string SceneName { get; private set; }
         public static bool QuitRequested { get; internal set; }
         public static int Frame { get; private set; }
+        /// <summary>When set (while two copies of the program play online), frames follow the clock.</summary>
+        public static bool Paced;
         /// <summary>Every exception a script threw; like Unity, the loop prints it and goes on.</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
 
@@ -165,8 +167,13 @@ namespace UnityEngine
         public static void Advance(float seconds)
         {
             int frames = (int)Math.Round(seconds / FrameTime);
-            for (int i = 0; i < frames && !QuitRequested; i++)
+            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+            for (int i = 0; i < frames && !QuitRequested; i++) {
                 Step();
+                int ahead = (int)((i + 1) * FrameTime * 1000 - clock.ElapsedMilliseconds);
+                if (Paced && ahead > 0)
+                    System.Threading.Thread.Sleep(ahead);
+            }
         }
 
         static bool Live(MonoBehaviour mb) => !mb.destroyed && mb.gameObject.activeInHierarchy;

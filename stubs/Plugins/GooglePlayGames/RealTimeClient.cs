@@ -30,6 +30,7 @@ namespace GooglePlayGames.Native
             LeaveQuietly();
             leaving = false;
             roomListener = listener;
+            Engine.Paced = true;
             self = new Participant(NativeClient.UserName);
             participants = new List<Participant>();
             Engine.Post(() => listener.OnRoomSetupProgress(20f));
@@ -170,6 +171,7 @@ namespace GooglePlayGames.Native
 
         void LeaveQuietly()
         {
+            Engine.Paced = false;
             lock (gate) {
                 leaving = true;
                 server?.Stop();
