@@ -37,6 +37,8 @@ public class FeedbackManager : MonoBehaviour {
 		iTween.MoveFrom (fbBtn, iTween.Hash ("x", 1500, "easeType", "easeOutElastic", "time", 0.6f, "delay", 0.3f));
 		iTween.MoveFrom (twitterBtn, iTween.Hash ("x", 1500, "easeType", "easeOutElastic", "time", 0.6f, "delay", 0.6f));
 		reviewGPBtn.SetActive (true);
+		fbBtn.SetActive (true);
+		twitterBtn.SetActive (true);
 	}
 
 	public void ShareURL (string url)
