@@ -21,8 +21,10 @@ public static class Play
     /// <summary>Starts the program on a scene, as its start command does, and returns what it printed.</summary>
     public static string Start(string scene, int seed, string data)
     {
-        // Save keeps the level file it read once per program run: a new run reads it again.
+        // Save keeps the level file it read once per program run: a new run starts empty and reads it again.
         typeof(Save).GetField("isLoading", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        FieldInfo ds = typeof(Save).GetField("ds", BindingFlags.NonPublic | BindingFlags.Static);
+        ds.SetValue(null, Activator.CreateInstance(ds.FieldType, true));
         Engine.Exceptions.Clear();
         return Capture(() => {
             Application.persistentDataPath = data;
