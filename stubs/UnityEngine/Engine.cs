@@ -146,7 +146,7 @@ namespace UnityEngine
                 if (mb.started && Live(mb) && mb.enabled)
                     Call(mb, "LateUpdate");
             if (pendingAsync != null && !pendingAsync.isDone) {
-                pendingAsync.progress = Math.Min(1f, pendingAsync.progress + 0.1f);
+                pendingAsync.progress = Math.Min(1f, pendingAsync.progress + 0.25f);
                 pendingAsync.isDone = pendingAsync.progress >= 1f;
             }
             foreach (var d in destroyQueue.ToArray())

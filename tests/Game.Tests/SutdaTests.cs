@@ -56,10 +56,13 @@ public class SutdaTests
                 Assert.Equal(4000, Player(0).Coins + Player(1).Coins + Player(2).Coins + Player(3).Coins);
                 if (inGame != null) {
                     // After a bonus, each defeated player still in gave what it owed (or all it had) to the winner.
-                    int paid = 0, won = 0;
+                    int paid = 0, won = 0, winner = -1;
+                    foreach (KeyValuePair<int, int> p in inGame)
+                        if (winner < 0 || Player(p.Key).Coins - p.Value > Player(winner).Coins - inGame[winner])
+                            winner = p.Key;
                     foreach (KeyValuePair<int, int> p in inGame) {
                         int change = Player(p.Key).Coins - p.Value;
-                        if (change > 0)
+                        if (p.Key == winner)
                             won += change;
                         else {
                             Assert.Equal(-System.Math.Min(owed, p.Value), change);
@@ -81,7 +84,7 @@ public class SutdaTests
                 for (int k = 0; k < 4; k++)
                     if (Commands.Find("PlayerUI" + k) != null) {
                         highest = System.Math.Max(highest, Player(k).Bid);
-                        if (Shown("PlayerUI" + k + "/Card1"))
+                        if (!Player(k).HasLeft)
                             inGame[k] = Player(k).Coins;
                     }
                 Assert.Equal((int.Parse(Txt("BonusValueTxt").Substring(1)) - 1) * highest, owed);
