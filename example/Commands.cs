@@ -160,6 +160,7 @@ public static class Commands
 
     static void Click(string path)
     {
+        Engine.StartPending();
         GameObject go = FindActive(path);
         if (go == null)
             return;

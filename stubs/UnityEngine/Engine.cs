@@ -110,13 +110,7 @@ namespace UnityEngine
             Time.time += FrameTime;
             while (posted.TryDequeue(out Action a))
                 Guard(a);
-            for (int i = 0; i < behaviours.Count; i++) {
-                MonoBehaviour mb = behaviours[i];
-                if (!mb.started && mb.awoken && Live(mb) && mb.enabled) {
-                    mb.started = true;
-                    Call(mb, "Start");
-                }
-            }
+            StartPending();
             foreach (MonoBehaviour mb in behaviours.ToArray())
                 if (mb.started && Live(mb) && mb.enabled)
                     Call(mb, "Update");
@@ -161,6 +155,19 @@ namespace UnityEngine
                 LoadSceneNow(name);
             }
             Input.EndFrame();
+        }
+
+        /// <summary>Calls Start on the behaviours that came alive since the last frame. Unity does this
+        /// before a frame's input, so the host calls it before it delivers a click.</summary>
+        public static void StartPending()
+        {
+            for (int i = 0; i < behaviours.Count; i++) {
+                MonoBehaviour mb = behaviours[i];
+                if (!mb.started && mb.awoken && Live(mb) && mb.enabled) {
+                    mb.started = true;
+                    Call(mb, "Start");
+                }
+            }
         }
 
         /// <summary>Runs frames until the given game time has passed or the program quits.</summary>
