@@ -28,6 +28,8 @@ public static class Play
         Engine.Exceptions.Clear();
         return Capture(() => {
             Application.persistentDataPath = data;
+            Screen.width = 1280;
+            Screen.height = 720;
             Lang.Update();
             Program.Start(scene, seed, data);
         });
