@@ -64,7 +64,7 @@ public class KoiKoiTests
     public void LevelOneChosenAtHomePlaysToVictoryAndOpensLevelTwo()
     {
         string data = Play.NewData();
-        OpenLevel1(1, data);
+        OpenLevel1(5, data);
         Assert.Equal("KoiKoi", Engine.SceneName);
         Assert.Equal("Level 1", Text("LevelTxt"));
         string log = PlayToEnd();
@@ -181,7 +181,7 @@ public class KoiKoiTests
         Play.Start("KoiKoi", 1, Data(level));
         Player human = Controller.players[0];
         foreach (int id in ids.Split(' ').Select(int.Parse))
-            human.playerZone.Add(Object.Instantiate(Controller.deck.cardsPrefab[id]).GetComponent<Card>());
+            human.playerZone.Add(Object.Instantiate(Controller.deck.cardsPrefab.First(p => p.GetComponent<Card>().id == id)).GetComponent<Card>());
         List<string> found = new List<string>();
         KoiKoiYakuService.YakuAction listener = (yaku, points, cards, narutomakis) => found.Add(yaku + " " + points);
         KoiKoiYakuService.OnYaku += listener;
