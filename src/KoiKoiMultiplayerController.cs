@@ -48,6 +48,8 @@ public class KoiKoiMultiplayerController : MonoBehaviour, KoiKoiMultiplayerUpdat
     KoiKoiMultiplayerPlayer lastWinner;
     KoiKoiMultiplayerServiceContainer container;
     bool isFinished;
+    List<int> nextDeck;
+    System.Action onDeck;
 
     #region Players
     public string CurrentParticipantId
@@ -257,17 +259,41 @@ public class KoiKoiMultiplayerController : MonoBehaviour, KoiKoiMultiplayerUpdat
             container.SetupService().CreateDeck();
             container.OyaService().Oya();
         }
+        else
+            DealFromHostDeck(container.OyaService().Oya);
+    }
+
+    /// <summary>
+    /// Deal from the host's deck: the host at once; the non host when the deck is in, which can come before this device has ended its round or reached its redeal
+    /// </summary>
+    public void DealFromHostDeck(System.Action then)
+    {
+        if (player.IsHost)
+            then();
+        else
+        {
+            onDeck = then;
+            if (nextDeck != null)
+                DeckUpdateReceived(nextDeck);
+        }
     }
 
     public void DeckUpdateReceived(List<int> cardsId)
     {
+        nextDeck = cardsId;
+        if (onDeck == null)
+            return;
+        System.Action then = onDeck;
+        onDeck = null;
+        nextDeck = null;
+
         container.SetupService().Prepare();
 
         deck.Clear();
         deck.Create();
         deck.SortDeckByCardsId(cardsId);
 
-        container.OyaService().Oya();
+        then();
     }
 
     /// <summary>

@@ -149,7 +149,7 @@ public class KoiKoiMultiplayerSetupService
         {
             Prepare();
             CreateDeck();
-            GivePlayersCardsAndCreateBa();
+            controller.DealFromHostDeck(GivePlayersCardsAndCreateBa);
         }
         else
         {
@@ -185,7 +185,8 @@ public class KoiKoiMultiplayerSetupService
         {
             // Reset the round in consequence
             Prepare();
-            GivePlayersCardsAndCreateBa();
+            CreateDeck();
+            controller.DealFromHostDeck(GivePlayersCardsAndCreateBa);
         }
     }
 }
