@@ -26,6 +26,8 @@ public static class Play
         FieldInfo ds = typeof(Save).GetField("ds", BindingFlags.NonPublic | BindingFlags.Static);
         ds.SetValue(null, Activator.CreateInstance(ds.FieldType, true));
         Engine.Exceptions.Clear();
+        // A new run's clock starts at 0: left running, its float loses the precision the frame timing rests on.
+        typeof(Time).GetProperty("time").SetValue(null, 0f);
         return Capture(() => {
             Application.persistentDataPath = data;
             Lang.Update();
