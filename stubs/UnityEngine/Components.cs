@@ -72,7 +72,6 @@ namespace UnityEngine
         readonly System.Collections.Generic.Dictionary<string, bool> bools = new System.Collections.Generic.Dictionary<string, bool>();
 
         public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool b) && b;
         public void SetTrigger(string name) => lastTrigger = name;
     }
 

@@ -494,12 +494,6 @@ namespace UnityEngine
                     co.done = true;
         }
 
-        internal static void StopCoroutine(MonoBehaviour mb, Coroutine routine)
-        {
-            if (routine != null)
-                routine.done = true;
-        }
-
         internal static void StopAllCoroutines(MonoBehaviour mb)
         {
             foreach (Coroutine co in coroutines)

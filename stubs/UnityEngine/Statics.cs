@@ -35,7 +35,6 @@ namespace UnityEngine
 
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-        public static float value => (float)rng.NextDouble();
 
         public static Vector3 insideUnitSphere
         {
