@@ -33,15 +33,22 @@ public static class Program
             }
         }
         Start(scene, seed, data);
-        bool echo = Console.IsInputRedirected;
+        Run(Console.In, Console.IsInputRedirected);
+        return 0;
+    }
+
+    /// <summary>Runs command lines until `quit`, the end of the input or Application.Quit, then ends the
+    /// program as Unity does: the scene's scripts get OnApplicationQuit.</summary>
+    public static void Run(TextReader input, bool echo)
+    {
         string line;
-        while (!Engine.QuitRequested && (line = Console.ReadLine()) != null) {
+        while (!Engine.QuitRequested && (line = input.ReadLine()) != null) {
             if (echo && line.Trim().Length > 0)
                 Console.WriteLine("> " + line.Trim());
             if (!Commands.Execute(line))
                 break;
         }
-        return 0;
+        Engine.Quit();
     }
 
     /// <summary>Sets the engine up, loads the first scene and runs its first frame.</summary>

@@ -484,6 +484,7 @@ public class KoiKoiController : MonoBehaviour {
 	}
 
 	public void ResumeChallenge(int round) {
+		this.round = round;
 		if(OnGameStart != null) {
 			OnGameStart (round, KoiKoiController.instance.players[0].Coins, 0);
 		}

@@ -197,8 +197,8 @@ public class Solitaire2UIManager : MonoBehaviour {
 				helpPanelContent.transform.Find("Months").localPosition = new Vector3(87, -230, 0);
 				helpPanelContent.transform.Find("Months").localScale = new Vector3(0.35f, 0.35f, 0.35f);
 			} else {
-                baseElements.transform.Find("QuitBtnPortrait").gameObject.SetActive(true);
-                baseElements.transform.Find("HelpBtnPortrait").gameObject.SetActive(true);
+                baseElements.transform.Find("QuitBtnPortrait").gameObject.SetActive(false);
+                baseElements.transform.Find("HelpBtnPortrait").gameObject.SetActive(false);
 				helpPanelContent.transform.Find("Months").localPosition = new Vector3(210, 500, 0);
 				helpPanelContent.transform.Find("Months").localScale = new Vector3(1f, 1f, 1f);
 			}

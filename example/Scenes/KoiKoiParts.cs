@@ -187,6 +187,9 @@ public static class KoiKoiParts
         CardStack playerZone = Zone("PlayerZone", new Vector3(-80, 0, -30));
         CardStack opponentZone = Zone("OpponentZone", new Vector3(-80, 0, 40));
 
+        // The achievements before the controller: on koi-koi or stop they must see the player who answered,
+        // before the controller passes the turn.
+        KoiKoiAchievementsManager achievements = Kit.Obj<KoiKoiAchievementsManager>("AchievementsManager");
         GameObject gc = Kit.Obj("GameController");
         KoiKoiController controller = gc.AddComponent<KoiKoiController>();
         KoiKoiServiceContainer container = gc.AddComponent<KoiKoiServiceContainer>();
@@ -241,7 +244,7 @@ public static class KoiKoiParts
 
         Sound();
         Particles();
-        Kit.Obj<KoiKoiAchievementsManager>("AchievementsManager").controller = controller;
+        achievements.controller = controller;
         Kit.Obj<UnityAds>("Ads");
         return new Table { controller = controller, ui = ui, canvas = canvas, uiBase = uiBase };
     }

@@ -183,6 +183,15 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The program ends: like Unity, sends OnApplicationQuit to the scene's live scripts.</summary>
+        public static void Quit()
+        {
+            QuitRequested = true;
+            foreach (MonoBehaviour mb in behaviours.ToArray())
+                if (mb.awoken && Live(mb))
+                    Call(mb, "OnApplicationQuit");
+        }
+
         static bool Live(MonoBehaviour mb) => !mb.destroyed && mb.gameObject.activeInHierarchy;
 
         static void Clear()

@@ -126,6 +126,30 @@ public class ChallengeTests
         Assert.Equal("Record: " + record, Text("InfoPopup/RecordTxt"));
     }
 
+    [Fact]
+    public void AResumedChallengeCountsItsGamesOnFromTheSavedOne()
+    {
+        string data = Play.NewData();
+        OpenChallenge(6, data, "click SignInBtn");
+        Play.Run("click StartBtn", "wait 1");
+        for (int game = 1; game <= 2; game++) {
+            PlayUntil(() => Controller.players[0].MustPlay);
+            Controller.players[0].RoundPoints = 1;
+            Controller.players[0].IsRoundWinner = true;
+            Controller.EndRound();
+        }
+        Assert.Equal(3, Challenge.GameNumber);
+
+        // The next run continues at game 3: the games leaderboard gets 3 when it ends.
+        OpenChallenge(7, data);
+        Play.Run("click ContinueBtn", "wait 1");
+        Assert.Equal("Game 3", Text("LevelTxt"));
+        string log = PlayUntil(() => Challenge.GameNumber == 4 || Shown("AdPopup"));
+        Assert.Contains("[games] score 3 on GAMES_LEADERBOARD_ID_PLACEHOLDER", log);
+        Assert.DoesNotContain("[games] score 1 on GAMES_LEADERBOARD_ID_PLACEHOLDER", log);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     /// <summary>The challenge scene started on its own, past the info popup, at the human's first turn.</summary>
     static void StartFirstGame(string data)
     {

@@ -164,6 +164,23 @@ public class HomeTests
         Assert.Empty(Engine.Exceptions);
     }
 
+    [Fact]
+    public void TheProgramEndingOnTheLevelChoiceOpensTheMenuNextTime()
+    {
+        string data = Play.NewData();
+        // by quit, then at the end of the input
+        foreach (string end in new[] { "quit", "" }) {
+            Start(data);
+            Play.Input("click PlayKoiKoiBtn", "wait 2", end);
+            Assert.True(Engine.QuitRequested);
+            Start(data);
+            Play.Run("wait 1");
+            Assert.NotNull(Commands.Find("PlayKoiKoiBtn"));
+            Assert.Null(Commands.Find("ChooseALevelTxt"));
+        }
+        Assert.Empty(Engine.Exceptions);
+    }
+
     [Theory]
     [InlineData("KoiKoi", "PlayKoiKoiBtn", "wait 3", "Level1", "Level1", "wait 1.3")]
     [InlineData("KoiKoi", "HowToPlayBtn")]

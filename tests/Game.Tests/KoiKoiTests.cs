@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
@@ -107,6 +109,34 @@ public class KoiKoiTests
         Play.Run("click QuitBtn", "click QuitPanel/ButtonYes", "wait 1");
         Assert.Equal("Home", Engine.SceneName);
         Assert.True(Shown("ChooseALevelTxt"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void OnlyThePlayersOwnKoiKoiAndStopAdvanceItsAchievements()
+    {
+        typeof(PlayGamesPlatform).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        string data = Play.NewData();
+        Play.Start("Home", 2, data);
+        Assert.Contains("signed in", Play.Run("click SignInBtn"));
+        Play.Run("click PlayKoiKoiBtn", "wait 3", "click Level1", "wait 1", "click Level1", "wait 3");
+        // Who answered each yaku, counted as the answer is given.
+        int[] koikoi = new int[2], stop = new int[2];
+        KoiKoiUIManager.UIAction onKoiKoi = () => koikoi[Controller.CurrentPlayer.isComputer ? 1 : 0]++;
+        KoiKoiUIManager.UIAction onStop = () => stop[Controller.CurrentPlayer.isComputer ? 1 : 0]++;
+        KoiKoiUIManager.OnKoiKoiSound += onKoiKoi;
+        KoiKoiUIManager.OnStopSound += onStop;
+        string log;
+        try {
+            log = PlayToEnd();
+        } finally {
+            KoiKoiUIManager.OnKoiKoiSound -= onKoiKoi;
+            KoiKoiUIManager.OnStopSound -= onStop;
+        }
+        // with this seed the AI answers koi-koi twice and stop once
+        Assert.Equal((1, 2, 1, 1), (koikoi[0], koikoi[1], stop[0], stop[1]));
+        Assert.Equal(koikoi[0], log.Split("[games] achievement YOUR_ACHIEVEMENT_ID_KOIKOI_KOIKOI_KOIKOI +1").Length - 1);
+        Assert.Equal(stop[0], log.Split("[games] achievement YOUR_ACHIEVEMENT_ID_STOPPER +1").Length - 1);
         Assert.Empty(Engine.Exceptions);
     }
 

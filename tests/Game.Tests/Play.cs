@@ -47,6 +47,12 @@ public static class Play
         });
     }
 
+    /// <summary>Runs the program's input loop on these lines, to its end, and returns what it printed.</summary>
+    public static string Input(params string[] lines)
+    {
+        return Capture(() => Program.Run(new StringReader(string.Join("\n", lines)), false));
+    }
+
     static string Capture(Action action)
     {
         TextWriter old = Console.Out;

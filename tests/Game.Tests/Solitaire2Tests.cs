@@ -161,7 +161,7 @@ public class Solitaire2Tests
     }
 
     [Fact]
-    public void APortraitScreenTurnsTheLayout()
+    public void APortraitScreenTurnsTheLayoutAndLandscapeItsButtonsBack()
     {
         StartDealt(Play.NewData());
         Play.Run("screen 720 1280", "wait 1");
@@ -169,5 +169,10 @@ public class Solitaire2Tests
         Assert.Equal(new Vector3(-4, 30, 47), controller.deck.transform.localPosition);
         Assert.Equal(1.3f, controller.columns[6].TopCard.transform.localScale.x, 3);
         Assert.Contains("QuitBtnPortrait [button]", Play.Run("show Canvas"));
+        Play.Run("screen 1280 720", "wait 1");
+        Assert.Null(Commands.Find("QuitBtnPortrait"));
+        Assert.Null(Commands.Find("HelpBtnPortrait"));
+        Assert.NotNull(Commands.Find("QuitBtn"));
+        Assert.NotNull(Commands.Find("HelpBtn"));
     }
 }
