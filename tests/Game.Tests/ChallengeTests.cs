@@ -1,34 +1,18 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.Serialization;
-using GooglePlayGames;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class ChallengeTests
 {
-    static bool Shown(string path) => Commands.Find(path) is GameObject go && go.activeInHierarchy;
-    static string Text(string path) => Commands.Find(path).GetComponent<Text>().text;
     static KoiKoiController Controller => KoiKoiController.instance;
     static KoiKoiChallengeManager Challenge => Controller.koiKoiChallenge;
 
-    /// <summary>A new program run: the challenge saves are read again from the data folder.</summary>
-    static void NewRun()
-    {
-        foreach (Type t in new[] { typeof(KoiKoiChallengeSave), typeof(KoiKoiChallengeSaveInGame) }) {
-            t.GetField("isLoading", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-            FieldInfo ds = t.GetField("ds", BindingFlags.NonPublic | BindingFlags.Static);
-            ds.SetValue(null, Activator.CreateInstance(ds.FieldType, true));
-        }
-    }
-
     static void OpenChallenge(int seed, string data, string atHome = "wait 0")
     {
-        NewRun();
-        typeof(PlayGamesPlatform).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         Play.Start("Home", seed, data);
         Play.Run(atHome, "click ChallengeBtn", "wait 3");
         Assert.Equal("KoiKoiChallenge", Engine.SceneName);
@@ -40,15 +24,12 @@ public class ChallengeTests
     {
         string log = "";
         for (int i = 0; i < 20000 && !until(); i++) {
-            Player human = Controller.players[0];
-            Ba ba = Controller.ba;
             if (Shown("ChooseACardPanel"))
                 log += Play.Run("click ChooseACardPanel/Card1");
             else if (Shown("YakuDialog/StopBtn"))
                 log += Play.Run("click StopBtn");
-            else if (human.MustPlay && !Shown("YakuDialog") && !Shown("StopPanel") && !Shown("KoiKoiPanel")) {
-                Card best = human.Hand.Cards.OrderByDescending(c => ba.MonthCards(c.Month).Sum(b => b.Points) * 100
-                    + (ba.HasMonthCard(c.Month) ? c.Points : -c.Points)).First();
+            else if (Controller.players[0].MustPlay && !Shown("YakuDialog") && !Shown("StopPanel") && !Shown("KoiKoiPanel")) {
+                Card best = KoiKoiTests.BestCard();
                 log += Play.Run("click Player/Card" + best.Id, "click Player/Card" + best.Id);
             } else
                 log += Play.Run("wait 0.5");
@@ -153,7 +134,6 @@ public class ChallengeTests
     /// <summary>The challenge scene started on its own, past the info popup, at the human's first turn.</summary>
     static void StartFirstGame(string data)
     {
-        NewRun();
         Play.Start("KoiKoiChallenge", 4, data);
         Play.Run("click StartBtn");
         for (int i = 0; i < 100 && !Controller.players[0].MustPlay; i++)

@@ -1,4 +1,3 @@
-using System.Reflection;
 using GooglePlayGames;
 using UnityEngine;
 using Xunit;
@@ -19,7 +18,6 @@ public class HomeTests
     /// <summary>A new run of the program: the games service starts signed out, as on a fresh launch.</summary>
     static string Start(string data)
     {
-        typeof(PlayGamesPlatform).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         return Play.Start("Home", 1, data);
     }
 

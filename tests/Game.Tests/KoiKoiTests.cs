@@ -1,16 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using GooglePlayGames;
 using UnityEngine;
-using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 using Xunit;
+using static Play;
 
 public class KoiKoiTests
 {
-    static bool Shown(string path) => Commands.Find(path) is GameObject go && go.activeInHierarchy;
-    static string Text(string path) => Commands.Find(path).GetComponent<Text>().text;
     static KoiKoiController Controller => KoiKoiController.instance;
 
     /// <summary>A new data folder whose save file holds the level played (also the current level).</summary>
@@ -29,6 +25,14 @@ public class KoiKoiTests
         return Play.Run("click PlayKoiKoiBtn", "wait 3", "click Level1", "wait 1", "click Level1", "wait 3");
     }
 
+    /// <summary>The human's hand card that takes the most from the table, else the one worth least.</summary>
+    internal static Card BestCard()
+    {
+        Ba ba = Controller.ba;
+        return Controller.players[0].Hand.Cards.OrderByDescending(c => ba.MonthCards(c.Month).Sum(b => b.Points) * 100
+            + (ba.HasMonthCard(c.Month) ? c.Points : -c.Points)).First();
+    }
+
     // The human plays the hand card that takes the most, picks the first table card offered, looks at its
     // cards from the first yaku dialog, calls koi-koi on its first yaku and stops on the next ones.
     static string PlayToEnd()
@@ -36,8 +40,6 @@ public class KoiKoiTests
         string log = "";
         bool koikoi = false;
         for (int i = 0; i < 5000 && !Shown("ScorePanel"); i++) {
-            Player human = Controller.players[0];
-            Ba ba = Controller.ba;
             if (Shown("ChooseACardPanel"))
                 log += Play.Run("click ChooseACardPanel/Card1");
             else if (Shown("YakuDialog/StopBtn")) {
@@ -52,9 +54,8 @@ public class KoiKoiTests
                 if (!koikoi)
                     Assert.NotEqual("Bonus x1", Text("BonusTxt"));
                 koikoi = true;
-            } else if (human.MustPlay && !Shown("YakuDialog") && !Shown("StopPanel") && !Shown("KoiKoiPanel")) {
-                Card best = human.Hand.Cards.OrderByDescending(c => ba.MonthCards(c.Month).Sum(b => b.Points) * 100
-                    + (ba.HasMonthCard(c.Month) ? c.Points : -c.Points)).First();
+            } else if (Controller.players[0].MustPlay && !Shown("YakuDialog") && !Shown("StopPanel") && !Shown("KoiKoiPanel")) {
+                Card best = BestCard();
                 log += Play.Run("click Player/Card" + best.Id, "click Player/Card" + best.Id);
             } else
                 log += Play.Run("wait 0.5");
@@ -115,7 +116,6 @@ public class KoiKoiTests
     [Fact]
     public void OnlyThePlayersOwnKoiKoiAndStopAdvanceItsAchievements()
     {
-        typeof(PlayGamesPlatform).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         string data = Play.NewData();
         Play.Start("Home", 2, data);
         Assert.Contains("signed in", Play.Run("click SignInBtn"));

@@ -9,7 +9,6 @@ using System.Text;
 using System.Threading;
 using GooglePlayGames.Native;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class MultiplayerTests
@@ -248,7 +247,7 @@ public class MultiplayerTests
             // The host (January against December: oya) takes 9 with 8, then 33 with the drawn 32: Hanami.
             host.Frame(KoiKoiMultiplayerMessageFormatter.PlayCardMessage(8));
             Play.Run("wait 8");
-            Assert.Equal("HanamiDeIppai (3 pts)", Commands.Find("YakuDialog/YakuTxt1").GetComponent<Text>().text);
+            Assert.Equal("HanamiDeIppai (3 pts)", Play.Text("YakuDialog/YakuTxt1"));
             Assert.False(Commands.Find("YakuDialog/StopBtn").activeInHierarchy);
             List<int> next = Deck(new int[0], Table, HostHand, GuestHand);
             host.Frame(KoiKoiMultiplayerMessageFormatter.StopMessage());
@@ -258,8 +257,8 @@ public class MultiplayerTests
             KoiKoiMultiplayerController c = Controller;
             Assert.Equal(97, c.player.Coins);
             Assert.Equal(103, c.opponent.Coins);
-            Assert.Equal("97", Commands.Find("PlayerCoinsTxt").GetComponent<Text>().text);
-            Assert.Equal("2/6", Commands.Find("RoundTxt").GetComponent<Text>().text);
+            Assert.Equal("97", Play.Text("PlayerCoinsTxt"));
+            Assert.Equal("2/6", Play.Text("RoundTxt"));
             Assert.Equal(next.Skip(8).Take(8), Ids(c.player.Hand));
             Assert.Equal(next.Skip(16).Take(8).OrderBy(i => i), Ids(c.ba).OrderBy(i => i));
             Assert.True(c.opponent.MustPlay);

@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 
@@ -18,13 +19,22 @@ public static class Play
         return dir;
     }
 
-    /// <summary>Starts the program on a scene, as its start command does, and returns what it printed.</summary>
+    /// <summary>Forgets what one program run keeps: the save files each save class reads once per run
+    /// (a new run starts empty and reads them again), and the games platform.</summary>
+    public static void NewRun()
+    {
+        foreach (Type t in new[] { typeof(Save), typeof(SolitaireSave), typeof(Solitaire2Save), typeof(KoiKoiChallengeSave), typeof(KoiKoiChallengeSaveInGame) }) {
+            t.GetField("isLoading", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            FieldInfo ds = t.GetField("ds", BindingFlags.NonPublic | BindingFlags.Static);
+            ds.SetValue(null, Activator.CreateInstance(ds.FieldType, true));
+        }
+        typeof(PlayGamesPlatform).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    }
+
+    /// <summary>Starts the program on a scene, as its start command does (a new run), and returns what it printed.</summary>
     public static string Start(string scene, int seed, string data)
     {
-        // Save keeps the level file it read once per program run: a new run starts empty and reads it again.
-        typeof(Save).GetField("isLoading", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-        FieldInfo ds = typeof(Save).GetField("ds", BindingFlags.NonPublic | BindingFlags.Static);
-        ds.SetValue(null, Activator.CreateInstance(ds.FieldType, true));
+        NewRun();
         Engine.Exceptions.Clear();
         // A new run's clock starts at 0: left running, its float loses the precision the frame timing rests on.
         typeof(Time).GetProperty("time").SetValue(null, 0f);
@@ -36,6 +46,12 @@ public static class Play
             Program.Start(scene, seed, data);
         });
     }
+
+    /// <summary>Whether the object at this path is there and active.</summary>
+    public static bool Shown(string path) => Commands.Find(path) is GameObject go && go.activeInHierarchy;
+
+    /// <summary>The text of the label at this path.</summary>
+    public static string Text(string path) => Commands.Find(path).GetComponent<UnityEngine.UI.Text>().text;
 
     /// <summary>Runs command lines and returns what they printed.</summary>
     public static string Run(params string[] commands)

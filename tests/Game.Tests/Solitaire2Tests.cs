@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -9,17 +8,8 @@ public class Solitaire2Tests
 {
     static Solitaire2Controller controller;
 
-    // The best score is read once per program run: a new run reads its data folder again.
-    static void NewRun()
-    {
-        FieldInfo ds = typeof(Solitaire2Save).GetField("ds", BindingFlags.NonPublic | BindingFlags.Static);
-        ds.SetValue(null, Activator.CreateInstance(ds.FieldType, true));
-        typeof(Solitaire2Save).GetField("isLoading", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-    }
-
     static void StartDealt(string data)
     {
-        NewRun();
         Play.Start("Solitaire2", 1, data);
         Play.Run("wait 3");
         controller = Engine.FindObject("Solitaire2Controller").GetComponent<Solitaire2Controller>();
@@ -59,7 +49,6 @@ public class Solitaire2Tests
     public void AGameSetNearItsEndIsWonWithDragsAndItsBestScoreKept()
     {
         string data = Play.NewData();
-        NewRun();
         Play.Start("Home", 1, data);
         Play.Run("click OtherGamesBtn", "click AdvancedSolitaireBtn", "wait 4");
         controller = Engine.FindObject("Solitaire2Controller").GetComponent<Solitaire2Controller>();
@@ -92,7 +81,6 @@ public class Solitaire2Tests
         Assert.Contains("Best score: 0", canvas);
         Assert.Empty(Engine.Exceptions);
 
-        NewRun();
         Play.Start("Solitaire2", 2, data);
         Assert.Contains("RecordTxt \"Record " + score + "\"", Play.Run("show Canvas"));
     }

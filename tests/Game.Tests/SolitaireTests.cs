@@ -16,15 +16,6 @@ public class SolitaireTests
     static T Private<T>(object target, string field) =>
         (T)target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
 
-    // A new run of the program: SolitaireSave keeps what it has read for the rest of a run.
-    static void NewRun(string scene, int seed, string data)
-    {
-        FieldInfo ds = typeof(SolitaireSave).GetField("ds", BindingFlags.NonPublic | BindingFlags.Static);
-        ds.SetValue(null, Activator.CreateInstance(ds.FieldType, true));
-        typeof(SolitaireSave).GetField("isLoading", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-        Play.Start(scene, seed, data);
-    }
-
     static void WaitForTurn()
     {
         for (int i = 0; i < 20 && !Over && !Private<bool>(Controller, "canPlay"); i++)
@@ -64,7 +55,7 @@ public class SolitaireTests
     public void PlaysFromHomeToVictoryAndKeepsTheCount()
     {
         string data = Play.NewData();
-        NewRun("Home", 10, data);
+        Play.Start("Home", 10, data);
         Play.Run("click OtherGamesBtn", "click SolitaireBtn", "wait 5");
         Assert.Equal(11, Regex.Matches(Play.Run("show GameZone"), @"Row\d+\n(  .*face down\]\n){4}").Count);
         Assert.Single(Regex.Matches(Play.Run("show Deck"), "face up"));
@@ -83,14 +74,14 @@ public class SolitaireTests
         Assert.Contains("PlayKoiKoiBtn", Play.Run("click ReturnBtn", "wait 1", "show Canvas"));
         Assert.Empty(Engine.Exceptions);
 
-        NewRun("Solitaire", 1, data);
+        Play.Start("Solitaire", 1, data);
         Assert.Contains("\"Wins: 1\"", Play.Run("show NbVictoriesTxt"));
     }
 
     [Fact]
     public void DefeatShowsThePercentWithNovemberInItsOwnRow()
     {
-        NewRun("Solitaire", 20, Play.NewData());
+        Play.Start("Solitaire", 20, Play.NewData());
         WaitForTurn();
         Card turned = Playable().First(c => c.Month == Month.November);
         Play.Run("click Card" + turned.id);
@@ -114,7 +105,7 @@ public class SolitaireTests
     [Fact]
     public void ThePlayedCardTakesTheClickedPlaceAndThatCardGoesUnderTheDeck()
     {
-        NewRun("Solitaire", 1, Play.NewData());
+        Play.Start("Solitaire", 1, Play.NewData());
         WaitForTurn();
         Card held = Held;
         SolitaireGameZoneRow row = Controller.sgz.rows[3];
@@ -133,7 +124,7 @@ public class SolitaireTests
     [Fact]
     public void ClicksTheRulesRefuseChangeNothing()
     {
-        NewRun("Solitaire", 1, Play.NewData());
+        Play.Start("Solitaire", 1, Play.NewData());
         WaitForTurn();
         List<SolitaireGameZoneRow> rows = Controller.sgz.rows;
         // Play until the held card's month has its row, with two cards to turn, and another month has one too.

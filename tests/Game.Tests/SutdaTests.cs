@@ -3,20 +3,14 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class SutdaTests
 {
     static readonly Color Green = new Color(0, 1, 0);
 
-    static bool Shown(string path)
-    {
-        GameObject go = Commands.Find(path);
-        return go != null && go.activeInHierarchy;
-    }
-
-    static string Txt(string path) => Commands.Find(path).GetComponent<Text>().text;
-    static int Number(string path) => int.Parse(Txt(path));
-    static int Added(string button) => int.Parse(Regex.Match(Txt("ActionPanel/" + button + "/Text"), @"add (\d+) coins").Groups[1].Value);
+    static int Number(string path) => int.Parse(Text(path));
+    static int Added(string button) => int.Parse(Regex.Match(Text("ActionPanel/" + button + "/Text"), @"add (\d+) coins").Groups[1].Value);
     static SeotdaPlayer Player(int i) => Engine.FindObject("Player" + i).GetComponent<SeotdaPlayer>();
 
     /// <summary>Once your second card is shown, the combinations panel lights your hand, and only it.</summary>
@@ -40,18 +34,18 @@ public class SutdaTests
         string table = Play.Run("show Canvas");
         Assert.Contains("NameTxt \"You\"", table);
         for (int i = 1; i <= 3; i++)
-            Assert.Contains(Txt("PlayerUI" + i + "/Panel/NameTxt"), new[] { "Atsurō", "Eikichi", "Ryū", "Toshi" });
+            Assert.Contains(Text("PlayerUI" + i + "/Panel/NameTxt"), new[] { "Atsurō", "Eikichi", "Ryū", "Toshi" });
         Assert.Equal(4, Regex.Matches(table, "CoinsTxt \"1000\"").Count);
         Assert.Equal(4, Regex.Matches(table, "BidTxt \"0\"").Count);
 
         SeotdaPlayer you = Player(0);
         HashSet<string> messages = new HashSet<string>();
-        List<string> antes = new List<string> { Txt("MessagePanel/Text") };
+        List<string> antes = new List<string> { Text("MessagePanel/Text") };
         Dictionary<int, int> inGame = null;
         int turns = 0, bonuses = 0, owed = 0;
         for (int i = 0; i < 8000 && !Shown("EndMessageTxt"); i++) {
             if (Play.Run("wait 0.5").Contains("SeotdaRoundStart")) {
-                antes.Add(Txt("MessagePanel/Text"));
+                antes.Add(Text("MessagePanel/Text"));
                 // Between rounds the pot is empty: every coin went to the winners.
                 Assert.Equal(4000, Player(0).Coins + Player(1).Coins + Player(2).Coins + Player(3).Coins);
                 if (inGame != null) {
@@ -74,11 +68,11 @@ public class SutdaTests
                 }
             }
             if (Shown("MessagePanel"))
-                messages.Add(Txt("MessagePanel/Text"));
+                messages.Add(Text("MessagePanel/Text"));
             if (Shown("BonusPanel") && inGame == null) {
                 // The bonus: (bonus - 1) times the highest bid from each defeated player still in.
                 bonuses++;
-                owed = int.Parse(Regex.Match(Txt("BonusCoinsTxt"), @"\d+").Value);
+                owed = int.Parse(Regex.Match(Text("BonusCoinsTxt"), @"\d+").Value);
                 inGame = new Dictionary<int, int>();
                 int highest = 0;
                 for (int k = 0; k < 4; k++)
@@ -87,7 +81,7 @@ public class SutdaTests
                         if (!Player(k).HasLeft)
                             inGame[k] = Player(k).Coins;
                     }
-                Assert.Equal((int.Parse(Txt("BonusValueTxt").Substring(1)) - 1) * highest, owed);
+                Assert.Equal((int.Parse(Text("BonusValueTxt").Substring(1)) - 1) * highest, owed);
             }
             CheckLitHand(you);
             if (!Shown("ActionPanel"))
@@ -104,7 +98,7 @@ public class SutdaTests
             Assert.Equal(bid + added, Number("PlayerUI0/Panel/BidTxt"));
             Assert.Equal(button != "GiveUpBtn", Shown("PlayerUI0/Card1"));
             Assert.Equal(new Dictionary<string, string> { { "FollowBtn", "Follows" }, { "OutbidBtn", "Raises" }, { "GiveUpBtn", "Gives up" } }[button],
-                Txt("PlayerUI0/Action/ActionTxt"));
+                Text("PlayerUI0/Action/ActionTxt"));
         }
 
         Assert.True(turns > 2 && bonuses > 0);
@@ -114,7 +108,7 @@ public class SutdaTests
         Assert.True(antes.Count > 10);
         for (int round = 0; round < 11; round++)
             Assert.Equal("Everyone puts " + (round < 5 ? 10 : round < 10 ? 20 : 50) + " coins", antes[round]);
-        Assert.Contains(Txt("EndMessageTxt"), new[] { "You win!", "You lose!" });
+        Assert.Contains(Text("EndMessageTxt"), new[] { "You win!", "You lose!" });
         Assert.Contains("OtherGamesBtn", Play.Run("click ReturnBtn", "wait 1", "show Canvas/MainPanel"));
         Assert.Empty(Engine.Exceptions);
     }
@@ -141,9 +135,9 @@ public class SutdaTests
         if (end == null) {
             // The next round goes on without the eliminated player: three antes of 10.
             Play.Run("wait 3");
-            Assert.Equal("30", Txt("Pot/CoinsTxt"));
+            Assert.Equal("30", Text("Pot/CoinsTxt"));
         } else {
-            Assert.Equal(end, Txt("EndMessageTxt"));
+            Assert.Equal(end, Text("EndMessageTxt"));
             Assert.True(Shown("ReturnBtn"));
             Assert.Empty(Regex.Matches(output + Play.Run("wait 10"), "SeotdaRoundStart"));
         }

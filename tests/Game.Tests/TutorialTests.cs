@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class TutorialTests
 {
-    static bool Shown(string path) => Commands.Find(path) is GameObject go && go.activeInHierarchy;
-    static string Text(string path) => Commands.Find(path).GetComponent<Text>().text;
     static KoiKoiController Controller => KoiKoiController.instance;
     static Player Human => Controller.players[0];
 
