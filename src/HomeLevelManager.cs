@@ -10,6 +10,7 @@ public class HomeLevelManager : MonoBehaviour {
 
 	private int currentLevel;
 	private GameObject levelSelected;
+	private bool isLaunching;
 
 	public delegate void LevelAction (int level);
 	public static event LevelAction OnLevelStart;
@@ -68,6 +69,8 @@ public class HomeLevelManager : MonoBehaviour {
 		if(Save.Status() == "play") {
 			// Verification de si on a deja selectionné
 			if(levelSelected == card) {
+				if(isLaunching) return;
+				isLaunching = true;
 				// Animation d'abaissement
 				iTween.ScaleTo(levelSelected, iTween.Hash("x",0.04,"y",0.04, "z",0.04,"easing","easeInOutBack", "isLocal",true, "time", 0.5));
 				// Animationn de zoom

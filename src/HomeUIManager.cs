@@ -35,6 +35,7 @@ public class HomeUIManager : MonoBehaviour {
 	public GameObject ratePopup;
 
 	private string status = "menu";
+	private string loadingMultiplayerText;
 
 	#region Delegate
 
@@ -51,6 +52,7 @@ public class HomeUIManager : MonoBehaviour {
 
 	void Awake() {
 		Screen.orientation = ScreenOrientation.AutoRotation;
+		loadingMultiplayerText = loadingMultiplayerPanel.transform.Find ("Text").GetComponent<Text> ().text;
 		Translate();
 		if (OnStart != null)
 			OnStart.Invoke();
@@ -285,8 +287,6 @@ public class HomeUIManager : MonoBehaviour {
 	}
 
 	public void ChooseKoiKoi() {
-		if(OnPlay != null)
-			OnPlay.Invoke ();
 		HideHomeWidgets ();
 		returnBtn.SetActive (true);
 		StartPlay();
@@ -349,6 +349,7 @@ public class HomeUIManager : MonoBehaviour {
 
 	private void HideLoadingMultiplayerPanel(){
 		loadingMultiplayerPanel.SetActive (false);
+		loadingMultiplayerPanel.transform.Find ("Text").GetComponent<Text> ().text = loadingMultiplayerText;
 		mainPanel.SetActive (true);
 		bottomLine.SetActive (true);
 	}

@@ -121,7 +121,7 @@ public class Solitaire2Controller : MonoBehaviour {
     {
         int nbCards = 3;
         if (deck.Cards.Count < 3) nbCards = deck.Cards.Count;
-        for (int i = 0; i < nbCards; i++)
+        for (int i = 0; i < nbCards && deck.Cards.Count > 0; i++)
         {
             Card c = deck.TakeFirstCard();
             waste.Add(c);

@@ -131,7 +131,9 @@ public class Solitaire2Tests
         StartDealt(Play.NewData());
         List<int> drawn = new List<int>();
         while (controller.deck.Cards.Count > 0) {
-            Play.Run("click Card" + controller.deck.Cards[controller.deck.Cards.Count - 1].id, "wait 1");
+            string click = "click Card" + controller.deck.Cards[controller.deck.Cards.Count - 1].id;
+            // Under six cards, a quick second click draws only what the first one leaves.
+            Play.Run(click, controller.deck.Cards.Count < 6 ? click : "wait 0", "wait 1");
             drawn = controller.waste.Cards.ConvertAll(c => c.id);
         }
         Assert.Equal(20, drawn.Count);
