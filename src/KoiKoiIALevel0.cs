@@ -178,6 +178,9 @@ public class KoiKoiIALevel0 : KoiKoiIALevel
 	
 	public override Card ChooseCardFromBa (List<Card> cards) {
 
+		wantedValues = new List<int>();
+		wantedIds = new List<int>();
+		baCardsWanted = new List<Card>();
 		CardsWanted ();
 		BaCardsWanted ();
 

@@ -178,13 +178,16 @@ public class KoiKoiIALevel1 : KoiKoiIALevel
 	
 	public override Card ChooseCardFromBa (List<Card> cards) {
 
+		wantedValues = new List<int>();
+		wantedIds = new List<int>();
+		baCardsWanted = new List<Card>();
 		CardsWanted ();
 		BaCardsWanted ();
 
 		Card bestCardFromBa = null;
 		foreach (Card card in baCardsWanted) {
 			//check sake
-			if (card.Id == 32 || card.Points == 20) {
+			if ((card.Id == 32 || card.Points == 20) && cards.Contains(card)) {
 				bestCardFromBa = card;
 				break;
 			}

@@ -28,6 +28,8 @@ public class KoiKoiIALevel10 : KoiKoiIALevel
 		
 		if (handCardsWanted.Count == 0) {
 			CardsWanted (Opponent.playerZone);
+			BaCardsWanted ();
+			HandCardsWanted ();
 		}
 		
 		Card returnCard = null;
@@ -181,6 +183,9 @@ public class KoiKoiIALevel10 : KoiKoiIALevel
 	
 	public override Card ChooseCardFromBa (List<Card> cards) {
 
+		wantedValues = new List<int>();
+		wantedIds = new List<int>();
+		baCardsWanted = new List<Card>();
 		CardsWanted (Player.playerZone);
 		BaCardsWanted ();
 
@@ -192,7 +197,7 @@ public class KoiKoiIALevel10 : KoiKoiIALevel
 		Card bestCardFromBa = null;
 		foreach (Card card in baCardsWanted) {
 			//20 point card
-			if (card.Points == 20) {
+			if (card.Points == 20 && cards.Contains(card)) {
 				bestCardFromBa = card;
 				break;
 			}
@@ -239,7 +244,7 @@ public class KoiKoiIALevel10 : KoiKoiIALevel
 			if (controller.Round > 4 && (computerCoins + roundPoints) < (playerCoins - roundPoints)) {
 				return true;
 			}
-			if (controller.Round <= 4 && wantedValues.Count > 1 || wantedIds.Count > 1) {
+			if (controller.Round <= 4 && (wantedValues.Count > 1 || wantedIds.Count > 1)) {
 				return true;
 			}
 			

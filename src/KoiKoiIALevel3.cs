@@ -148,11 +148,14 @@ public class KoiKoiIALevel3 : KoiKoiIALevel {
 
 	public override Card ChooseCardFromBa (List<Card> cards)
 	{
+		wantedValues = new List<int> ();
+		wantedIds = new List<int> ();
+		baCardsWanted = new List<Card> ();
 		CardsWanted ();
 		BaCardsWanted ();
 		Card cardWanted = null;
 		foreach (Card c in this.baCardsWanted) {
-			if (c.Id == 32 || c.Points == 20) {
+			if ((c.Id == 32 || c.Points == 20) && cards.Contains (c)) {
 				cardWanted = c;
 				break;
 			}

@@ -137,11 +137,14 @@ public class KoiKoiIALevel5 : KoiKoiIALevel {
 
 	public override Card ChooseCardFromBa (List<Card> cards)
 	{
+		wantedValues = new List<int> ();
+		wantedIds = new List<int> ();
+		baCardsWanted = new List<Card> ();
 		CardsWanted ();
 		BaCardsWanted ();
 		Card cardWanted = null;
 		foreach (Card c in this.baCardsWanted) {
-			if (c.Points == 20) {
+			if (c.Points == 20 && cards.Contains (c)) {
 				cardWanted = c;
 				break;
 			}

@@ -136,12 +136,15 @@ public class KoiKoiIALevel6 : KoiKoiIALevel {
 
 	public override Card ChooseCardFromBa (List<Card> cards)
 	{
+		wantedValues = new List<int> ();
+		wantedIds = new List<int> ();
+		baCardsWanted = new List<Card> ();
 		CardsWanted (Player.playerZone);
 		CardsWanted (Opponent.playerZone);
 		BaCardsWanted ();
 		Card cardWanted = null;
 		foreach (Card c in this.baCardsWanted) {
-			if (c.Points == 20) {
+			if (c.Points == 20 && cards.Contains (c)) {
 				cardWanted = c;
 				break;
 			}

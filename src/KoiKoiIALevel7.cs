@@ -178,6 +178,10 @@ public class KoiKoiIALevel7 : KoiKoiIALevel
   }
 
   public override Card ChooseCardFromBa(List<Card> cards) {
+    wantedValues = new List<int>();
+    wantedIds = new List<int>();
+    baCardsWanted = new List<Card>();
+
     /* Get Cards Wanted */
     CardsWanted(Player.playerZone);
     CardsWanted(Opponent.playerZone);
@@ -188,7 +192,7 @@ public class KoiKoiIALevel7 : KoiKoiIALevel
     Card choosedCard = null;
 
     foreach (Card baCard in baCardsWanted) {
-      if (baCard.Points == 20) {
+      if (baCard.Points == 20 && cards.Contains(baCard)) {
         choosedCard = baCard;
         break;
       }
@@ -229,7 +233,7 @@ public class KoiKoiIALevel7 : KoiKoiIALevel
     else if (controller.Round > 4 && player2Coins + roundPoints < player1Coins - roundPoints) {
       return true;
     }
-    else if (controller.Round <= 4 && wantedValues.Count > 1 || wantedIds.Count > 1) {
+    else if (controller.Round <= 4 && (wantedValues.Count > 1 || wantedIds.Count > 1)) {
       return true;
     }
 

@@ -183,6 +183,10 @@ public class KoiKoiIALevel8 : KoiKoiIALevel
   }
 
   public override Card ChooseCardFromBa(List<Card> cards) {
+    wantedValues = new List<int>();
+    wantedIds = new List<int>();
+    baCardsWanted = new List<Card>();
+
     /* Get Cards Wanted */
     if (Random.Range(0,2) == 0) {
       CardsWanted(Player.playerZone);
@@ -197,7 +201,7 @@ public class KoiKoiIALevel8 : KoiKoiIALevel
     Card choosedCard = null;
 
     foreach (Card baCard in baCardsWanted) {
-      if (baCard.Points == 20) {
+      if (baCard.Points == 20 && cards.Contains(baCard)) {
         choosedCard = baCard;
         break;
       }
@@ -237,10 +241,10 @@ public class KoiKoiIALevel8 : KoiKoiIALevel
       }
       return false;
     }
-    else if (player2Coins + roundPoints < controller.playerCoins - roundPoints) {
+    else if (player2Coins + roundPoints < player1Coins - roundPoints) {
       return true;
     }
-    else if (controller.Round <= 4 && wantedValues.Count > 1 || wantedIds.Count > 1) {
+    else if (controller.Round <= 4 && (wantedValues.Count > 1 || wantedIds.Count > 1)) {
       return true;
     }
 

@@ -36,6 +36,8 @@ public class KoiKoiIALevel9 : KoiKoiIALevel
 
       // Get Cards Wanted
       CardsWanted(Opponent.playerZone);
+      BaCardsWanted();
+      HandCardsWanted();
     }
 
     Card choosedCard = null;
@@ -184,6 +186,10 @@ public class KoiKoiIALevel9 : KoiKoiIALevel
   }
 
   public override Card ChooseCardFromBa(List<Card> cards) {
+    wantedValues = new List<int>();
+    wantedIds = new List<int>();
+    baCardsWanted = new List<Card>();
+
     /* Get Cards Wanted */
     CardsWanted(Player.playerZone);
 
@@ -198,7 +204,7 @@ public class KoiKoiIALevel9 : KoiKoiIALevel
     Card choosedCard = null;
 
     foreach (Card baCard in baCardsWanted) {
-      if (baCard.Points == 20) {
+      if (baCard.Points == 20 && cards.Contains(baCard)) {
         choosedCard = baCard;
         break;
       }
@@ -241,7 +247,7 @@ public class KoiKoiIALevel9 : KoiKoiIALevel
     else if (controller.Round > 4 && player2Coins + roundPoints < player1Coins - roundPoints) {
       return true;
     }
-    else if (controller.Round <= 4 && wantedValues.Count > 1 || wantedIds.Count > 1) {
+    else if (controller.Round <= 4 && (wantedValues.Count > 1 || wantedIds.Count > 1)) {
       return true;
     }
 

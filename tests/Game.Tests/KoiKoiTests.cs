@@ -309,4 +309,20 @@ public class KoiKoiTests
     {
         Assert.Equal(points, CardValueHelper.Value(id));
     }
+
+    [Fact]
+    public void WithNothingOfItsOwnToTakeTheLevel9AiPlaysTheCardTheHumanWants()
+    {
+        // The human (oya) takes the cherry bright 8 with 9 and then wants the sake cup 32 (hanami),
+        // which the AI holds; the AI has taken nothing yet, so it wants nothing for itself.
+        Play.Start("Home", 1, Data(40));
+        int[] order = Order(new[] { 0, 9, 14, 18, 22, 26, 38, 42 }, new[] { 5, 32, 10, 1, 19, 23, 43, 46 }, new[] { 8, 2, 7, 16, 24, 31, 39, 47 });
+        Engine.SceneBuilder = name => { KoiKoiParts.Game(order, false).controller.deck.isTutorial = true; return true; };
+        Engine.LoadSceneNow("KoiKoi");
+        WaitForTheHumansTurn();
+        Play.Run("click Player/Card9", "click Player/Card9", "wait 3");
+        WaitForTheHumansTurn();
+        Assert.False(Controller.players[1].Hand.HasCard(32));
+        Assert.Empty(Engine.Exceptions);
+    }
 }
