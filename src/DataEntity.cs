@@ -3,7 +3,7 @@
  * to PlayerPrefs under keys that start with "hkr_". Each setter calls PlayerPrefs.Save straight
  * away, and bools are stored as 1 or 0. The current level and the level played are kept in a
  * static DataSave. They are written as two Int32 values to a file under persistentDataPath, and
- * that file is read once, the first time either value is requested.
+ * that file is read once, the first time either value is requested or saved.
  */
 using System;
 using System.IO;
@@ -132,6 +132,8 @@ public class Save {
 	} 
 	
 	public static void SaveCurrentLevel(int currentLevel) {
+	    if (!isLoading)
+	        LoadData();
 	    ds.currentLevel = currentLevel;
 		SaveData();
 	}
@@ -143,6 +145,8 @@ public class Save {
 	}
 	
 	public static void SaveLevelPlayed(int levelPlayed) {
+	    if (!isLoading)
+	        LoadData();
         ds.levelPlayed = levelPlayed;
 		SaveData();
 	}

@@ -76,8 +76,8 @@ public class Deck : CardStack
             }
         }
 
-        // Checks ids 0 through 46, and each id that is absent is logged in debug builds.
-        for (int i = 0; i < 47; ++i)
+        // Checks ids 0 through 47, and each id that is absent is logged in debug builds.
+        for (int i = 0; i < 48; ++i)
         {
             if (!this.HasCard(i))
             {

@@ -38,6 +38,7 @@ public class KoiKoiChallengeManager : MonoBehaviour
 	private GameObject resumeChallengePopup;
 
 	private bool adIsShown = false;
+	private bool recordBeaten = false;
 
 	private int narutomakis = 20;
 	public int Narutomakis {
@@ -99,6 +100,7 @@ public class KoiKoiChallengeManager : MonoBehaviour
 
 		if (KoiKoiController.instance.players[0].Coins > KoiKoiChallengeSave.BestScore ()) {
 			KoiKoiChallengeSave.SaveBestScore (KoiKoiController.instance.players[0].Coins);
+			recordBeaten = true;
 		}
 
 		KoiKoiChallengeSaveInGame.Save(narutomakis, gameNumber, KoiKoiController.instance.players[0].Coins);
@@ -170,7 +172,7 @@ public class KoiKoiChallengeManager : MonoBehaviour
 		KoiKoiChallengeSaveInGame.DeleteSave ();
 		adPopup.SetActive (false);
 		int playerCoins = KoiKoiController.instance.players[0].Coins;
-		bool newRecord = false;
+		bool newRecord = recordBeaten;
 
 		if (playerCoins > KoiKoiChallengeSave.BestScore ()) {
 			KoiKoiChallengeSave.SaveBestScore (playerCoins);

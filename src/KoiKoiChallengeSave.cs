@@ -44,8 +44,11 @@ public class KoiKoiChallengeSave {
 			bf.Binder = new SaveDataBinder (typeof(KoiKoiChallengeDataSave));
 			FileStream file = File.Open (Application.persistentDataPath + "/" + SAVE_PREFIX + "save.dat", FileMode.Open);
 
-			ds = (KoiKoiChallengeDataSave)bf.Deserialize (file);
-			file.Close();
+			try {
+				ds = (KoiKoiChallengeDataSave)bf.Deserialize (file);
+			} finally {
+				file.Close();
+			}
 		}
 
 		isLoading = true;

@@ -30,7 +30,8 @@ public class KoiKoiTutorial : MonoBehaviour {
     int step;
     Card cardPlayedFromDeck;
     /// <summary>
-    /// Set by any PanelTutorial pointer-down and cleared by Wait once it has used the click.
+    /// Set by any PanelTutorial pointer-down and cleared by Wait when it starts and once it has used
+    /// the click.
     /// </summary>
     bool panelIsClicked;
 
@@ -128,12 +129,14 @@ public class KoiKoiTutorial : MonoBehaviour {
     }
     
     /// <summary>
+    /// Forgets a click made earlier on a popup that has no Wait, so that it cannot skip this one.
     /// Repeats a pause of waitingTime and one frame until a click is seen. It then clears the flag,
     /// hides the current popup and invokes fct after 0.2 s. Because Invoke looks methods up by
     /// name, fct must name a parameterless method of this class.
     /// </summary>
     IEnumerator Wait(string fct, float waitingTime = 0f) {
         bool next = false;
+        panelIsClicked = false;
         while (!next) {
             yield return new WaitForSeconds(waitingTime);
             if (panelIsClicked) {
@@ -397,6 +400,9 @@ public class KoiKoiTutorial : MonoBehaviour {
     
     // 21ème clic : Vous avez fait 7 points. Koi-koi pour partir faire une autre main ?
     void Popup21() {
+        // A Wait still pending on popup 20 (its card played with no click on it) would take the click
+        // meant for popup 21.
+        StopAllCoroutines();
         StartCoroutine(WaitingForPopup21());    
     }
     

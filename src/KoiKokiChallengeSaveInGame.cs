@@ -76,8 +76,11 @@ public class KoiKoiChallengeSaveInGame {
 			bf.Binder = new SaveDataBinder (typeof(KoiKoiChallengeInGameDataSave));
 			FileStream file = File.Open (Application.persistentDataPath + "/" + SAVE_PREFIX + "save_ig.dat", FileMode.Open);
 
-			ds = (KoiKoiChallengeInGameDataSave)bf.Deserialize (file);
-			file.Close();
+			try {
+				ds = (KoiKoiChallengeInGameDataSave)bf.Deserialize (file);
+			} finally {
+				file.Close();
+			}
 		}
 
 		isLoading = true;

@@ -35,18 +35,19 @@ public class TutorialTests
 
     static void PlayTwice(Card card) => Play.Run("click Player/Card" + card.Id, "click Player/Card" + card.Id);
 
-    /// <summary>Waits for each popup from..to, checks what show prints of it and does what it asks.</summary>
-    static void Follow(int from, int to, List<int> seen)
+    /// <summary>Waits for each popup from..to, checks what show prints of it and does what it asks; with
+    /// clickAll it also clicks the popups that ask for a card, and plays at popup 20 with no click on it.</summary>
+    static void Follow(int from, int to, List<int> seen, bool clickAll = false)
     {
         for (int n = from; n <= to; n++) {
             WaitUntil(() => Popup() == n, seen);
             Assert.Contains("  Tutorial" + n + " [image tutorial_popup]\n    Txt \"" + Lang.Str("tutorial_" + n) + "\"", Play.Run("show TutorialPanel"));
+            if (clickAll ? n != 20 : n != 9 && n != 10 && n != 13 && n != 15 && n != 16)
+                Play.Run("click Tutorial" + n);
             if (n == 9 || n == 10)
                 Play.Run("click Player/Card28");
             else if (n == 15 || n == 16)
                 Play.Run("click Player/Card24");
-            else if (n != 13)
-                Play.Run("click Tutorial" + n);
             if (n == 12) {
                 WaitUntil(() => Shown("ChooseACardPanel"), seen);
                 Play.Run("click ChooseACardPanel/Card1");
@@ -141,6 +142,19 @@ public class TutorialTests
         Assert.Equal(15, Popup());
         Assert.Contains(first, Human.Hand.Cards);
         Follow(15, 17, null);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ClickingThePopupsThatAskForACardOrPlayingAtPopup20WithoutAClickSkipsNoPopup()
+    {
+        string data = Play.NewData();
+        Application.persistentDataPath = data;
+        Save.SaveIsTutorial(true);
+        Play.Start("KoiKoi", 3, data);
+        List<int> seen = new List<int>();
+        Follow(1, 24, seen, true);
+        Assert.Equal(Enumerable.Range(1, 24), seen);
         Assert.Empty(Engine.Exceptions);
     }
 }
