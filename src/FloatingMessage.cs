@@ -33,7 +33,7 @@ public class FloatingMessage : MonoBehaviour {
         Color color = text.color;
 	    yield return new WaitForSeconds(0.46f);
 	    for (int i = 0; i < 100; i++) {
-	        pos.y += i/50;
+	        pos.y += i/50f;
 	        gameObject.transform.localPosition = pos;
 	        if (i >= 90) {
 	            // Alpha goes from 0.1 at i = 90 down to 0.01 at i = 99, and then the object is

@@ -73,7 +73,7 @@ public class SeotdaCombinationHelper {
 			combination = 40;
 		} else if((cards[0].Month == Month.October && cards[1].Month == Month.January) || (cards[1].Month == Month.October && cards[0].Month == Month.January)) {
 			combination = 30;
-		} else if((cards[0].Month == Month.January && cards[1].Id == 30) || (cards[1].Month == Month.January && cards[0].Id == 30)) {
+		} else if((cards[0].Month == Month.January && cards[1].Month == Month.September) || (cards[1].Month == Month.January && cards[0].Month == Month.September)) {
 			combination = 20;
 		} else if((cards[0].Month == Month.June && cards[1].Month == Month.April) || (cards[1].Month == Month.June && cards[0].Month == Month.April)) {
 			combination = 10;

@@ -45,6 +45,8 @@ public class SeotdaAtsuroIA : SeotdaPlayerIA
 		}
 		else
 		{
+			action = "giveup";
+
 			if(player.Bid >= player.Coins)
 			{
 				int random = Random.Range (0, 2);
@@ -52,8 +54,6 @@ public class SeotdaAtsuroIA : SeotdaPlayerIA
 				if(random == 0)
 					action = "follow";
 			}
-
-			action = "giveup";
 		}
 
 		if(action == "giveup")
@@ -109,6 +109,8 @@ public class SeotdaEkichiIA : SeotdaPlayerIA
 		}
 		else
 		{
+			action = "giveup";
+
 			if(player.Bid >= player.Coins)
 			{
 				int random = Random.Range (0, 2);
@@ -116,8 +118,6 @@ public class SeotdaEkichiIA : SeotdaPlayerIA
 				if(random == 0)
 					action = "follow";
 			}
-
-			action = "giveup";
 		}
 
 		if(action == "giveup")
@@ -238,6 +238,8 @@ public class SeotdaToshiIA : SeotdaPlayerIA
 		}
 		else
 		{
+			action = "giveup";
+
 			if(player.Bid >= player.Coins)
 			{
 				int random = Random.Range (0, 3);
@@ -245,8 +247,6 @@ public class SeotdaToshiIA : SeotdaPlayerIA
 				if(random == 0)
 					action = "follow";
 			}
-
-			action = "giveup";
 		}
 
 		if(action == "giveup")

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public static class SutdaScene
 {
     static readonly string[] Combinations = {
-        "0 to 9: last digit of the two months' sum", "April + June", "January + August", "January + October",
+        "0 to 9: last digit of the two months' sum", "April + June", "January + September", "January + October",
         "April + October", "January + April", "January + February", "Pair of January", "Pair of February",
         "Pair of March", "Pair of April", "Pair of May", "Pair of June", "Pair of July", "Pair of August",
         "Pair of September", "Pair of October", "March and August brights (38 gwang-ttaeng)" };

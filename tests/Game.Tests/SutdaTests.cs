@@ -154,7 +154,7 @@ public class SutdaTests
     [InlineData(1, 12, 50)]
     [InlineData(37, 13, 40)]
     [InlineData(0, 36, 30)]
-    [InlineData(30, 1, 20)]
+    [InlineData(33, 1, 20)] // January + September
     [InlineData(12, 21, 10)]
     [InlineData(4, 9, 5)] // else the last digit of the months' sum
     [InlineData(32, 36, 9)]
