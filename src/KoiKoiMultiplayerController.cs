@@ -48,6 +48,7 @@ public class KoiKoiMultiplayerController : MonoBehaviour, KoiKoiMultiplayerUpdat
     KoiKoiMultiplayerPlayer lastWinner;
     KoiKoiMultiplayerServiceContainer container;
     bool isFinished;
+    bool isStarted;
     List<int> nextDeck;
     System.Action onDeck;
 
@@ -199,8 +200,9 @@ public class KoiKoiMultiplayerController : MonoBehaviour, KoiKoiMultiplayerUpdat
 
     void StartMultiplayerGame()
     {
-        if (player.IsHost)
+        if (player.IsHost && !isStarted)
         {
+            isStarted = true;
             UnityEngine.Analytics.Analytics.CustomEvent("KoiKoiMultiplayerStart", new Dictionary<string, object>());
 
             byte[] message = KoiKoiMultiplayerMessageFormatter.InitialisationMessage(player.Coins, opponent.Coins, nbRounds);

@@ -169,7 +169,12 @@ public class KoiKoiMultiplayerManager : RealTimeMultiplayerListener
         }
         else
         {
+            showingWaitingRoom = false;
             ShowMPStatus("Encountered some error connecting to the room.");
+            if (OnMatchmakingFailed != null)
+            {
+                OnMatchmakingFailed();
+            }
         }
     }
 

@@ -49,6 +49,7 @@ public class KoiKoiMultiplayerSetupService
 
         controller.opponent.playerZone.Clear();
         controller.opponent.IsRoundWinner = false;
+        controller.opponent.RoundPoints = 0;
         controller.opponent.RoundNarutomakis = 0;
         controller.opponent.Hand.Clear();
     }

@@ -238,7 +238,7 @@ public class MultiplayerTests
     static readonly int[] Table = { 9, 33, 2, 6, 14, 18, 22, 26 };
 
     [Fact]
-    public void TheNextRoundsDeckComingBeforeTheGuestsOwnEndOfRoundWaitsForIt()
+    public void TheNextRoundsDeckComingBeforeTheGuestsOwnEndOfRoundWaitsForItAndTheHostScoresFromZero()
     {
         Host host = JoinAsGuest();
         try {
@@ -249,7 +249,7 @@ public class MultiplayerTests
             Play.Run("wait 8");
             Assert.Equal("HanamiDeIppai (3 pts)", Play.Text("YakuDialog/YakuTxt1"));
             Assert.False(Commands.Find("YakuDialog/StopBtn").activeInHierarchy);
-            List<int> next = Deck(new int[0], Table, HostHand, GuestHand);
+            List<int> next = Deck(new int[0], HostHand, GuestHand, Table, 32);
             host.Frame(KoiKoiMultiplayerMessageFormatter.StopMessage());
             host.Frame(KoiKoiMultiplayerMessageFormatter.UpdateDeckMessage(next));
             Play.Run("wait 8");
@@ -262,6 +262,11 @@ public class MultiplayerTests
             Assert.Equal(next.Skip(8).Take(8), Ids(c.player.Hand));
             Assert.Equal(next.Skip(16).Take(8).OrderBy(i => i), Ids(c.ba).OrderBy(i => i));
             Assert.True(c.opponent.MustPlay);
+            // Round 2: the same 3 points on the host's first turn are a new yaku.
+            host.Frame(KoiKoiMultiplayerMessageFormatter.PlayCardMessage(8));
+            Play.Run("wait 8");
+            Assert.True(Play.Shown("YakuDialog"));
+            Assert.False(c.player.MustPlay);
             Assert.Empty(Engine.Exceptions);
         } finally {
             Leave(host);
@@ -299,5 +304,59 @@ public class MultiplayerTests
         } finally {
             Leave(host);
         }
+    }
+
+    [Fact]
+    public void TheHostStartsTheGameOnceWhenTheGuestAnswersTwoNameRequestsLate()
+    {
+        int port = FreePort();
+        NativeClient.Port = port;
+        Play.Start("Home", 1, Play.NewData());
+        Play.Run("click MultiplayerBtn");
+        Engine.Paced = false;
+        using TcpClient guest = new TcpClient();
+        for (int i = 0; !guest.Connected; i++)
+            try { guest.Connect(IPAddress.Loopback, port); } catch (SocketException) when (i < 50) { Thread.Sleep(100); }
+        NetworkStream link = guest.GetStream();
+        List<char> got = new List<char>();
+        void Frame(byte[] data) => link.Write(new byte[] { 0, 0, 0, (byte)data.Length }.Concat(data).ToArray());
+        void Read() {
+            while (link.DataAvailable) {
+                byte[] head = new byte[4];
+                link.ReadExactly(head);
+                byte[] data = new byte[head[3]];
+                link.ReadExactly(data);
+                got.Add((char)data[0]);
+            }
+        }
+        Frame(Encoding.UTF8.GetBytes("bob"));
+        Thread.Sleep(100);
+        Play.Run("wait 2");
+        Assert.Equal("KoiKoiMultiplayer", Engine.SceneName);
+        Frame(KoiKoiMultiplayerMessageFormatter.PlayerNameMessage("bob"));
+        Frame(KoiKoiMultiplayerMessageFormatter.PlayerNameMessage("bob"));
+        Thread.Sleep(100);
+        Play.Run("wait 3");
+        Thread.Sleep(100);
+        Read();
+        Assert.Equal(1, got.Count(m => m == 'I'));
+        Assert.Equal(1, got.Count(m => m == 'D'));
+        Play.Run("click QuitBtn", "click QuitPanel/ButtonYes", "wait 1");
+        Assert.Equal("Home", Engine.SceneName);
+    }
+
+    [Fact]
+    public void ARoomThatCannotBeReachedShowsTheConnectionError()
+    {
+        // The port is taken (bound, not listening): this copy can neither wait on it nor connect.
+        int port = FreePort();
+        using Socket taken = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+        taken.Bind(new IPEndPoint(IPAddress.Loopback, port));
+        taken.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, false);
+        NativeClient.Port = port;
+        Play.Start("Home", 1, Play.NewData());
+        Play.Run("click MultiplayerBtn", "wait 1");
+        Engine.Paced = false;
+        Assert.Equal("Error : could not connect.", Play.Text("Canvas/LoadingMultiplayerPanel/Text"));
     }
 }
