@@ -356,7 +356,6 @@ public class MultiplayerTests
         NativeClient.Port = port;
         Play.Start("Home", 1, Play.NewData());
         Play.Run("click MultiplayerBtn", "wait 1");
-        Engine.Paced = false;
         Assert.Equal("Error : could not connect.", Play.Text("Canvas/LoadingMultiplayerPanel/Text"));
     }
 }

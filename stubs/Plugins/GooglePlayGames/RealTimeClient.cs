@@ -59,7 +59,7 @@ namespace GooglePlayGames.Native
                     host = false;
                 } catch (SocketException e) {
                     Console.WriteLine("[games] no room: " + e.Message);
-                    Engine.Post(() => listener.OnRoomConnected(false));
+                    Engine.Post(() => { Engine.Paced = false; listener.OnRoomConnected(false); });
                     return;
                 }
             } catch (ObjectDisposedException) {
