@@ -186,7 +186,7 @@ public class MultiplayerTests
 
         public void Frame(byte[] data)
         {
-            link.GetStream().Write(new byte[] { 0, 0, 0, (byte)data.Length }.Concat(data).ToArray());
+            Send(link.GetStream(), data);
             Thread.Sleep(100);
         }
 
@@ -196,6 +196,9 @@ public class MultiplayerTests
             listener.Stop();
         }
     }
+
+    /// <summary>Writes one short frame as the real-time link does: its length, then the bytes.</summary>
+    static void Send(Stream link, byte[] data) => link.Write(new byte[] { 0, 0, 0, (byte)data.Length }.Concat(data).ToArray());
 
     static Host JoinAsGuest()
     {
@@ -319,7 +322,7 @@ public class MultiplayerTests
             try { guest.Connect(IPAddress.Loopback, port); } catch (SocketException) when (i < 50) { Thread.Sleep(100); }
         NetworkStream link = guest.GetStream();
         List<char> got = new List<char>();
-        void Frame(byte[] data) => link.Write(new byte[] { 0, 0, 0, (byte)data.Length }.Concat(data).ToArray());
+        void Frame(byte[] data) => Send(link, data);
         void Read() {
             while (link.DataAvailable) {
                 byte[] head = new byte[4];

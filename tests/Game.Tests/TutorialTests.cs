@@ -33,6 +33,15 @@ public class TutorialTests
         Assert.True(done());
     }
 
+    /// <summary>Starts the KoiKoi scene as the tutorial, in a new data folder.</summary>
+    static void StartTutorial(int seed)
+    {
+        string data = Play.NewData();
+        Application.persistentDataPath = data;
+        Save.SaveIsTutorial(true);
+        Play.Start("KoiKoi", seed, data);
+    }
+
     static void PlayTwice(Card card) => Play.Run("click Player/Card" + card.Id, "click Player/Card" + card.Id);
 
     /// <summary>Waits for each popup from..to, checks what show prints of it and does what it asks; with
@@ -113,10 +122,7 @@ public class TutorialTests
     [Fact]
     public void OnlyTheCardsThePopupsAskForArePlayedAndTheHelpAndQuitPanelsHideThePopups()
     {
-        string data = Play.NewData();
-        Application.persistentDataPath = data;
-        Save.SaveIsTutorial(true);
-        Play.Start("KoiKoi", 2, data);
+        StartTutorial(2);
         Follow(1, 8, null);
         WaitUntil(() => Popup() == 9);
         Card first = Human.Hand.Cards[0];
@@ -148,10 +154,7 @@ public class TutorialTests
     [Fact]
     public void ClickingThePopupsThatAskForACardOrPlayingAtPopup20WithoutAClickSkipsNoPopup()
     {
-        string data = Play.NewData();
-        Application.persistentDataPath = data;
-        Save.SaveIsTutorial(true);
-        Play.Start("KoiKoi", 3, data);
+        StartTutorial(3);
         List<int> seen = new List<int>();
         Follow(1, 24, seen, true);
         Assert.Equal(Enumerable.Range(1, 24), seen);
