@@ -32,7 +32,7 @@ public class Deck : CardStack
 
         foreach (GameObject prefab in this.cardsPrefab)
         {
-            GameObject card = (GameObject)GameObject.Instantiate(prefab);
+            GameObject card = GameObject.Instantiate(prefab);
             Card cardScript = card.GetComponent<Card>();
             this.Add(cardScript);
         }

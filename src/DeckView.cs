@@ -18,11 +18,11 @@ public class DeckView : CardStackView
 
             if (!this.isInitialisation && this.isSolitaire)
             {
-                iTween.MoveTo(card.gameObject, iTween.Hash("x", 0, "y", (this.cardStack.Cards.Count - i) * (float)0.036, "z", 0, "isLocal", true, "time", .3f));
+                iTween.MoveTo(card.gameObject, iTween.Hash("x", 0, "y", (this.cardStack.Cards.Count - i) * 0.036f, "z", 0, "isLocal", true, "time", .3f));
             }
             else
             {
-                card.gameObject.transform.localPosition = new Vector3(0, (this.cardStack.Cards.Count - i) * (float)0.036, 0);
+                card.gameObject.transform.localPosition = new Vector3(0, (this.cardStack.Cards.Count - i) * 0.036f, 0);
             }
             
             card.gameObject.transform.localRotation = Quaternion.Euler(90, 0, 0);

@@ -257,7 +257,7 @@ public class KoiKoiController : MonoBehaviour {
 					}
 				}
 				if(hasNoBrightnessCard) {
-					MoveCard(cardPlayed, (Card)baCards[0]);
+					MoveCard(cardPlayed, baCards[0]);
 				} else {
 					if(CurrentPlayer.isComputer) {
 						CurrentPlayer.GetComponent<KoiKoiIA>().ChooseCardFromBa(baCards);
@@ -265,7 +265,7 @@ public class KoiKoiController : MonoBehaviour {
 						cardPlayed.Select();
 						ba.IndicateCardsOfMonth(cardPlayed.Month);
 						if(OnChooseACard != null) {
-							OnChooseACard((Card)baCards[0], (Card)baCards[1]);
+							OnChooseACard(baCards[0], baCards[1]);
 						}
 					}
 				}
@@ -298,9 +298,9 @@ public class KoiKoiController : MonoBehaviour {
 	void MoveCard(Card cardPlayed, Card baCard) {
 		Vector3 pos = baCard.transform.position;
 		if(!playingFromDeck) {
-			iTween.MoveTo(cardPlayed.gameObject, iTween.Hash("x", (float)pos.x, "y", cardPlayed.transform.position.y + 2, "z", pos.z - UnityEngine.Random.Range(0.1f, 0.5f), "oncomplete", "Smash", "oncompleteparams", baCard, "time", 0.5f));			
+			iTween.MoveTo(cardPlayed.gameObject, iTween.Hash("x", pos.x, "y", cardPlayed.transform.position.y + 2, "z", pos.z - UnityEngine.Random.Range(0.1f, 0.5f), "oncomplete", "Smash", "oncompleteparams", baCard, "time", 0.5f));			
 		} else {			
-			iTween.MoveTo(cardPlayed.gameObject, iTween.Hash("x", (float)pos.x, "z", pos.z - UnityEngine.Random.Range(0.1f, 0.5f), "oncomplete", "Smash", "oncompleteparams", baCard, "time", 0.5f));				
+			iTween.MoveTo(cardPlayed.gameObject, iTween.Hash("x", pos.x, "z", pos.z - UnityEngine.Random.Range(0.1f, 0.5f), "oncomplete", "Smash", "oncompleteparams", baCard, "time", 0.5f));				
 		}
 	}
 
@@ -331,7 +331,7 @@ public class KoiKoiController : MonoBehaviour {
 		Vector3 pos = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width/2, 0, 0));
 		pos.y = 10;
 		pos.z = c.gameObject.transform.position.z;
-		iTween.MoveTo(c.gameObject, iTween.Hash("x", (float)pos.x, "y", (float)pos.y, "z", (float)pos.z, "easeType", "easeOutBack", "delay", 0.4f, "time", 0.7f));
+		iTween.MoveTo(c.gameObject, iTween.Hash("x", pos.x, "y", pos.y, "z", pos.z, "easeType", "easeOutBack", "delay", 0.4f, "time", 0.7f));
 		if (tutorial == null || (tutorial.Step != 11 && tutorial.Step != 13)) {
 			iTween.RotateTo(c.gameObject, iTween.Hash("x", -90, "y", 180, "z", 0, "easeType", "easeInOutBack", "delay", 1f, "oncomplete", "PlayFromDeck", "oncompleteparams", CurrentPlayer, "time", 1f));
 		} else {

@@ -68,10 +68,10 @@ public class KoiKoiOyaService{
 		oyaMonthOpponentTxt.text = Lang.Str(controller.players[1].OyaCard.Month.ToString());
 		oyaMonthPlayerTxt.text = Lang.Str(controller.players[0].OyaCard.Month.ToString());
 
-		if((int)controller.players[0].OyaCard.Month < (int)controller.players[1].OyaCard.Month){
+		if(controller.players[0].OyaCard.Month < controller.players[1].OyaCard.Month){
 			if(OnOyaParticles != null){ OnOyaParticles(controller.players[0].OyaCard); }
 		}
-		else if((int)controller.players[0].OyaCard.Month > (int)controller.players[1].OyaCard.Month){
+		else if(controller.players[0].OyaCard.Month > controller.players[1].OyaCard.Month){
 			if(OnOyaParticles != null){ OnOyaParticles(controller.players[1].OyaCard); }
 		}
 		if(OnOyaSound != null){ OnOyaSound(); }
@@ -117,7 +117,7 @@ public class KoiKoiOyaService{
 		if(controller.players[0].OyaCard.Month == controller.players[1].OyaCard.Month){
 			Oya();
 		}
-		else if((int)controller.players[0].OyaCard.Month < (int)controller.players[1].OyaCard.Month){
+		else if(controller.players[0].OyaCard.Month < controller.players[1].OyaCard.Month){
 			DetermineOya(controller.players[0]);
 		}
 		else{
