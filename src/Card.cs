@@ -181,7 +181,7 @@ public class Card : MonoBehaviour
     {
         this.StopAllCoroutines();
         // Stopping can freeze the pulse partway through, so the scale is reset to 1 on every axis.
-        this.transform.localScale = new Vector3(1, 1, 1);
+        this.transform.localScale = Vector3.one;
     }
 
     private IEnumerator StartPlayableAnimationCoroutine()

@@ -47,7 +47,7 @@ public class KoiKoiParticlesManager : MonoBehaviour {
 		// Spawn Particle System come figlia della carta
 		ParticleSystem obj = GameObject.Instantiate(oyaParticles);
 		obj.transform.parent = card.gameObject.transform;
-		obj.transform.localPosition = new Vector3(0, 0, 0);
+		obj.transform.localPosition = Vector3.zero;
 		GameObject.Destroy(obj.gameObject, obj.main.duration);
 	}
 
@@ -57,7 +57,7 @@ public class KoiKoiParticlesManager : MonoBehaviour {
 		ParticleSystem.MainModule main = obj.main;
 		main.loop = false;
 		obj.transform.parent = baCard.gameObject.transform;
-		obj.transform.localPosition = new Vector3(0, 0, 0);
+		obj.transform.localPosition = Vector3.zero;
 		GameObject.Destroy(obj.gameObject, main.duration);
 
         // Particle System Esplosione
@@ -65,7 +65,7 @@ public class KoiKoiParticlesManager : MonoBehaviour {
         main = objE.main;
         main.loop = false;
         objE.transform.parent = baCard.gameObject.transform;
-        objE.transform.localPosition = new Vector3(0, 0, 0);
+        objE.transform.localPosition = Vector3.zero;
         GameObject.Destroy(objE.gameObject, main.duration);
     }
 
@@ -75,7 +75,7 @@ public class KoiKoiParticlesManager : MonoBehaviour {
 		ParticleSystem.MainModule main = obj.main;
 		main.loop = false;
 		obj.transform.parent = Camera.main.transform;
-		obj.transform.localPosition = new Vector3(0, 0, 0);
+		obj.transform.localPosition = Vector3.zero;
 		GameObject.Destroy(obj.gameObject, main.duration);
 	}
 

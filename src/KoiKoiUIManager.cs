@@ -577,12 +577,12 @@ public class KoiKoiUIManager : MonoBehaviour {
 	void OnViewCards() {
 		yakuDialog.SetActive(false);
 		Camera.main.GetComponent<BlurOptimized>().enabled = false;
-		UIBaseElements.transform.localScale = new Vector3(1f, 1f, 1f);
+		UIBaseElements.transform.localScale = Vector3.one;
 	}
 
 	void OnViewYakus() {
 		yakuDialog.SetActive(true);
 		Camera.main.GetComponent<BlurOptimized>().enabled = true;
-		UIBaseElements.transform.localScale = new Vector3(0f, 0f, 0f);
+		UIBaseElements.transform.localScale = Vector3.zero;
 	}
 }
