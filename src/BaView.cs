@@ -21,7 +21,7 @@ public class BaView : CardStackView
 
             if (baCard != null)
             {
-                position = item.GetComponent<BaCard>().CardPosition;
+                position = baCard.CardPosition;
                 // Integer division pairs slots into columns. Slot 5 goes to column 2, which is x =
                 // 2 × columnWidth. Even slots sit on the row at lineHeight and odd slots on row 0.
                 columnPosition = position / 2;

@@ -16,7 +16,7 @@ public class KoiKoiYakuService {
         int narutomakis = 0;
 
         CardStack playerZone = controller.CurrentPlayer.playerZone;
-        List<Card> cards = new List<Card>();
+        List<Card> cards;
 
         cards = playerZone.CardsByPoints(1, null);
         if(cards.Count >= 10) {
