@@ -250,13 +250,13 @@ public class KoiKoiController : MonoBehaviour {
 			MoveCard(cardPlayed, baCards[0]);
 		} else {			
 			if(baCards.Count == 2) {
-				bool hasNoBrightnessCard = true;
+				bool onlyPlainCards = true;
 				foreach(Card c in baCards) {
 					if(c.Points != 1) {
-						hasNoBrightnessCard = false;
+						onlyPlainCards = false;
 					}
 				}
-				if(hasNoBrightnessCard) {
+				if(onlyPlainCards) {
 					MoveCard(cardPlayed, baCards[0]);
 				} else {
 					if(CurrentPlayer.isComputer) {

@@ -330,10 +330,10 @@ public class KoiKoiSoundManager : MonoBehaviour
     {
         music.volume = Save.MusicVolume();
 
-        float soundVolum = Save.SoundVolume();
+        float soundVolume = Save.SoundVolume();
         foreach (AudioSource au in sounds)
         {
-            au.volume = soundVolum;
+            au.volume = soundVolume;
         }
 
         ambiance.volume = Save.AmbianceVolume();

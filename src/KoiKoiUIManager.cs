@@ -114,9 +114,9 @@ public class KoiKoiUIManager : MonoBehaviour {
 
         helpPanelContent.transform.Find("TextCardsByPoints").GetComponent<Text>().text = Lang.Str("the_cards");
 
-        List<string> CardsType = new List<string>() {"Brights", "Animals", "Ribbons", "Plains"};
+        List<string> cardTypes = new List<string>() {"Brights", "Animals", "Ribbons", "Plains"};
 
-        foreach(string ct in CardsType) 
+        foreach(string ct in cardTypes) 
         {
             helpPanelContent.transform.Find(ct).Find("NbCardsTxt").GetComponent<Text>().text = Lang.Str("nbcards_" + ct);
             if(ct != "Plains") 

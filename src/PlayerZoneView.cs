@@ -21,17 +21,17 @@ public class PlayerZoneView : CardStackView {
         int i = 0;
         foreach (int points in pointsType) {
             float x = 0;
-            List<Card> cardsDestroyable = null;
+            List<Card> groupCards = null;
             if (i == 0) {
                 // For the 1-point group, a list holding 32 is passed as the second argument; the
                 // other groups pass null.
-                cardsDestroyable = cardStack.CardsByPoints(points, new List<int> {32});
+                groupCards = cardStack.CardsByPoints(points, new List<int> {32});
             }
             else {
-                cardsDestroyable = cardStack.CardsByPoints(points, null);
+                groupCards = cardStack.CardsByPoints(points, null);
             }
 
-            foreach (Card card in cardsDestroyable) {
+            foreach (Card card in groupCards) {
                 card.gameObject.transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
                 card.gameObject.transform.rotation = Quaternion.Euler(-90f, 180f, 0f);
                 // The 10- and 20-point groups start at x = 10. The 10-point group uses z = 0 and y
