@@ -94,41 +94,41 @@ public class KoiKoiIALevel9 : KoiKoiIALevel
       wantedValues.Add(10);
     }
 
-    List<Card> AnimalRibbonCards = pz.CardsById(new List<int>(){21,33,37});
-    if (AnimalRibbonCards.Count == 2) {
+    List<Card> aotanCards = pz.CardsById(new List<int>(){21,33,37});
+    if (aotanCards.Count == 2) {
       wantedIds.Add(21);
       wantedIds.Add(33);
       wantedIds.Add(37);
     }
 
-    List<Card> ItanzaCards = pz.CardsById(new List<int>(){1,5,9});
-    if (ItanzaCards.Count == 2) {
+    List<Card> akatanCards = pz.CardsById(new List<int>(){1,5,9});
+    if (akatanCards.Count == 2) {
       wantedIds.Add(1);
       wantedIds.Add(5);
       wantedIds.Add(9);
     }
 
-    List<Card> RedRibbonCards = pz.CardsById(new List<int>(){20,24,36});
-    if (RedRibbonCards.Count == 2) {
+    List<Card> inoShikaChoCards = pz.CardsById(new List<int>(){20,24,36});
+    if (inoShikaChoCards.Count == 2) {
       wantedIds.Add(20);
       wantedIds.Add(24);
       wantedIds.Add(36);
     }
 
-    List<Card> Card32 = pz.CardsById(new List<int>(){8,32});
-    if (Card32.Count == 1) {
+    List<Card> hanamiCards = pz.CardsById(new List<int>(){8,32});
+    if (hanamiCards.Count == 1) {
       wantedIds.Add(8);
       wantedIds.Add(32);
     }
 
-    List<Card> WillowCards = pz.CardsById(new List<int>(){28,32});
-    if (WillowCards.Count == 1) {
+    List<Card> tsukimiCards = pz.CardsById(new List<int>(){28,32});
+    if (tsukimiCards.Count == 1) {
       wantedIds.Add(28);
       wantedIds.Add(32);
     }
 
-    List<Card> BrightCards = pz.CardsByPoints(20);
-    if (BrightCards.Count == 4) {
+    List<Card> brightCards = pz.CardsByPoints(20);
+    if (brightCards.Count == 4) {
       wantedValues.Add(20);
     }
     else if (pz.CardsByPoints(20).Count == 3 && pz.HasCard(44)) {
