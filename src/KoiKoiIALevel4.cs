@@ -53,51 +53,51 @@ public class KoiKoiIALevel4 : KoiKoiIALevel {
 
 	void CardsWanted ()
 	{
-		List<Card> cardsWanted = new List<Card> ();
+		List<Card> cardsWon = new List<Card> ();
 		CardStack pz = Player.playerZone;
-		cardsWanted = pz.CardsByPoints (1, null);
-		if (cardsWanted.Count == 9) {
+		cardsWon = pz.CardsByPoints (1, null);
+		if (cardsWon.Count == 9) {
 			wantedValues.Add (1);
 		}
-		cardsWanted = pz.CardsByPoints (5, null);
-		if (cardsWanted.Count == 4) {
+		cardsWon = pz.CardsByPoints (5, null);
+		if (cardsWon.Count == 4) {
 			wantedValues.Add (5);
 		}
-		cardsWanted = pz.CardsByPoints (10, null);
-		if (cardsWanted.Count == 4) {
+		cardsWon = pz.CardsByPoints (10, null);
+		if (cardsWon.Count == 4) {
 			wantedValues.Add (10);
 		}
-		List<Card> cardsWanted2 = pz.CardsById (new List<int>{ 21, 33, 37 });
-		if (cardsWanted2.Count == 2) {
+		List<Card> yakuCards = pz.CardsById (new List<int>{ 21, 33, 37 });
+		if (yakuCards.Count == 2) {
 			wantedIds.Add (21);
 			wantedIds.Add (33);
 			wantedIds.Add (37);
 		}
-		cardsWanted2 = pz.CardsById (new List<int>{ 1, 5, 9 });
-		if (cardsWanted2.Count == 2) {
+		yakuCards = pz.CardsById (new List<int>{ 1, 5, 9 });
+		if (yakuCards.Count == 2) {
 			wantedIds.Add (1);
 			wantedIds.Add (5);
 			wantedIds.Add (9);
 		}
-		cardsWanted2 = pz.CardsById (new List<int>{ 20, 24, 36 });
-		if (cardsWanted2.Count == 2) {
+		yakuCards = pz.CardsById (new List<int>{ 20, 24, 36 });
+		if (yakuCards.Count == 2) {
 			wantedIds.Add (20);
 			wantedIds.Add (24);
 			wantedIds.Add (36);
 		}
-		cardsWanted2 = pz.CardsById (new List<int>{ 8, 32 });
-		if (cardsWanted2.Count == 1) {
+		yakuCards = pz.CardsById (new List<int>{ 8, 32 });
+		if (yakuCards.Count == 1) {
 			wantedIds.Add (8);
 			wantedIds.Add (32);
 		}
-		cardsWanted2 = pz.CardsById (new List<int>{ 28, 32 });
-		if (cardsWanted2.Count == 1) {
+		yakuCards = pz.CardsById (new List<int>{ 28, 32 });
+		if (yakuCards.Count == 1) {
 			wantedIds.Add (28);
 			wantedIds.Add (32);
 		}
 
-		List<Card> cardsWanted3 = pz.CardsByPoints (20, null);
-		if (cardsWanted3.Count == 4) {
+		List<Card> brightCards = pz.CardsByPoints (20, null);
+		if (brightCards.Count == 4) {
 			wantedValues.Add (20);
 		} else if (pz.CardsByPoints (20, null).Count == 3 && pz.HasCard (44)) {
 			wantedValues.Add (20);
