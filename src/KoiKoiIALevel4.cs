@@ -194,8 +194,8 @@ public class KoiKoiIALevel4 : KoiKoiIALevel {
 			if ((controller.Round <= 4 && wantedValues.Count > 1) || wantedIds.Count > 1) {
 				return true;
 			}
-			int r2 = Random.Range (0, 3);
-			if (r2 == 0) {
+			int r = Random.Range (0, 3);
+			if (r == 0) {
 				return true;
 			}
 			return false;

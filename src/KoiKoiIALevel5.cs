@@ -183,8 +183,8 @@ public class KoiKoiIALevel5 : KoiKoiIALevel {
 			if ((controller.Round <= 4 && wantedValues.Count > 1) || wantedIds.Count > 1) {
 				return true;
 			}
-			int r3 = Random.Range (0, 3);
-			if (r3 == 0) {
+			int r = Random.Range (0, 3);
+			if (r == 0) {
 				return true;
 			}
 			return false;

@@ -179,8 +179,8 @@ public class KoiKoiIALevel6 : KoiKoiIALevel {
 			if ((controller.Round <= 4 && wantedValues.Count > 1) || wantedIds.Count > 1) {
 				return true;
 			}
-			int r3 = Random.Range (0, 3);
-			if (r3 == 0) {
+			int r = Random.Range (0, 3);
+			if (r == 0) {
 				return true;
 			}
 			return false;
