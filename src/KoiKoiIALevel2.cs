@@ -55,15 +55,15 @@ public class KoiKoiIALevel2 : KoiKoiIALevel {
 	{
 		List<Card> cardsWon = new List<Card> ();
 		CardStack pz = Player.playerZone;
-		cardsWon = pz.CardsByPoints (1, null);
+		cardsWon = pz.CardsByPoints (1);
 		if (cardsWon.Count == 9) {
 			wantedValues.Add (1);
 		}
-		cardsWon = pz.CardsByPoints (5, null);
+		cardsWon = pz.CardsByPoints (5);
 		if (cardsWon.Count == 4) {
 			wantedValues.Add (5);
 		}
-		cardsWon = pz.CardsByPoints (10, null);
+		cardsWon = pz.CardsByPoints (10);
 		if (cardsWon.Count == 4) {
 			wantedValues.Add (10);
 		}
@@ -96,14 +96,14 @@ public class KoiKoiIALevel2 : KoiKoiIALevel {
 			wantedIds.Add (32);
 		}
 
-		List<Card> brightCards = pz.CardsByPoints (20, null);
+		List<Card> brightCards = pz.CardsByPoints (20);
 		if (brightCards.Count == 4) {
 			wantedValues.Add (20);
-		} else if (pz.CardsByPoints (20, null).Count == 3 && pz.HasCard (44)) {
+		} else if (pz.CardsByPoints (20).Count == 3 && pz.HasCard (44)) {
 			wantedValues.Add (20);
-		} else if (pz.CardsByPoints (20, null).Count == 3 && !pz.HasCard (44)) {
+		} else if (pz.CardsByPoints (20).Count == 3 && !pz.HasCard (44)) {
 			wantedValues.Add (20);
-		} else if (pz.CardsByPoints (20, null).Count == 2 && !pz.HasCard (44)) {
+		} else if (pz.CardsByPoints (20).Count == 2 && !pz.HasCard (44)) {
 			wantedValues.Add (20);
 		}
 	}
