@@ -51,8 +51,7 @@ public class KoiKoiIALevelTutorial : KoiKoiIALevel
   }
 
   public override Card ChooseCardFromBa(List<Card> cards) {
-    Card chosenCard = cards[Random.Range(0,cards.Count)];
-    return chosenCard;
+    return cards[Random.Range(0,cards.Count)];
   }
 
   public override bool ChooseKoiKoi(KoiKoiController controller, int roundPoints) {
