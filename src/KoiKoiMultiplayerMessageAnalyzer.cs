@@ -74,9 +74,9 @@ public class KoiKoiMultiplayerMessageAnalyzer
 
     private void Initialisation(KoiKoiMultiplayerUpdateListener updateListener, byte[] data)
     {
-        int hostCoins = (int)data[1];
-        int otherPlayerCoins = (int)data[2];
-        int nbRounds = (int)data[3];
+        int hostCoins = data[1];
+        int otherPlayerCoins = data[2];
+        int nbRounds = data[3];
 
         if (updateListener != null)
         {
@@ -109,7 +109,7 @@ public class KoiKoiMultiplayerMessageAnalyzer
         var cardsId = new List<int>();
         for (int i = 0; i < 48; ++i)
         {
-            cardsId.Add((int)data[i + 1]);
+            cardsId.Add(data[i + 1]);
         }
         if (updateListener != null)
         {
@@ -121,7 +121,7 @@ public class KoiKoiMultiplayerMessageAnalyzer
     {
         if (updateListener != null)
         {
-            updateListener.PlayCardReceived((int)data[1]);
+            updateListener.PlayCardReceived(data[1]);
         }
     }
 
@@ -129,7 +129,7 @@ public class KoiKoiMultiplayerMessageAnalyzer
     {
         if (updateListener != null)
         {
-            updateListener.ChooseCardFromBaReceived((int)data[1]);
+            updateListener.ChooseCardFromBaReceived(data[1]);
         }
     }
 
