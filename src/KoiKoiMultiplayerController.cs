@@ -608,10 +608,10 @@ public class KoiKoiMultiplayerController : MonoBehaviour, KoiKoiMultiplayerUpdat
 
                 p.Coins += bonusPoints;
 
-                foreach (KoiKoiMultiplayerPlayer cr in listPlayers)
+                foreach (KoiKoiMultiplayerPlayer other in listPlayers)
                 {
-                    if (cr != p)
-                        cr.Coins -= bonusPoints;
+                    if (other != p)
+                        other.Coins -= bonusPoints;
                 }
                 listWinners.Add(p);
 
