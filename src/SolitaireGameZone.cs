@@ -8,9 +8,9 @@ public class SolitaireGameZone : MonoBehaviour {
 
 	void Start() {
 		float x = 0;
-		foreach(SolitaireGameZoneRow sgz in rows) {
+		foreach(SolitaireGameZoneRow row in rows) {
 			
-			iTween.MoveTo(sgz.gameObject, iTween.Hash("x", x, "y", 0, "z", 0, "isLocal", true, "time", 0.5f));
+			iTween.MoveTo(row.gameObject, iTween.Hash("x", x, "y", 0, "z", 0, "isLocal", true, "time", 0.5f));
 			x += 3.0f;
 		}
 	}

@@ -71,24 +71,24 @@ public class SolitaireGameZoneRow : MonoBehaviour {
     }
 
     public bool HasCard(Card card) {
-        bool r = false;
+        bool hasCard = false;
         foreach (var c in cards ) {
             if (card.Id == c.Id) {
-                r  = true;
+                hasCard  = true;
                 break;
             }
         }
-        return r;
+        return hasCard;
     }
 
     public int CardPosition(Card card) {
         if (!HasCard(card)) { return -1; }
-        int r = 0;
+        int position = 0;
         foreach (var c in cards ) {
             if (card.Id == c.Id) { break; }
-            r++;
+            position++;
         }
-        return r;
+        return position;
     }
 
     private void RefreshCardPosition(Card card, int offset) {     
