@@ -20,7 +20,7 @@ public class Solitaire2ParticlesManager : MonoBehaviour {
 		
 	void OnCardAdded(Card card) {
         CardParticles(card);
-		ParticleSystem explo = Instantiate(matchParticlesExplosion) as ParticleSystem;
+		ParticleSystem explo = Instantiate(matchParticlesExplosion);
         ParticleSystem.MainModule mainEffect = explo.main;
         mainEffect.loop = false;
         explo.transform.parent = card.gameObject.transform;
@@ -30,7 +30,7 @@ public class Solitaire2ParticlesManager : MonoBehaviour {
 
 	void OnCardFoundationAdded(Card card) {
 		CardParticles(card);
-		ParticleSystem explo = Instantiate(foundationParticlesExplosion) as ParticleSystem;
+		ParticleSystem explo = Instantiate(foundationParticlesExplosion);
         ParticleSystem.MainModule mainEffect = explo.main;
         mainEffect.loop = false;
         explo.transform.parent = card.gameObject.transform;
@@ -39,7 +39,7 @@ public class Solitaire2ParticlesManager : MonoBehaviour {
 	}
 
 	void CardParticles(Card card) {
-		ParticleSystem part = Instantiate(matchParticles[(int)card.month]) as ParticleSystem;
+		ParticleSystem part = Instantiate(matchParticles[(int)card.month]);
         ParticleSystem.MainModule mainEffect = part.main;
         mainEffect.loop = false;
         part.transform.parent = card.gameObject.transform;
