@@ -123,8 +123,7 @@ public class Solitaire2Controller : MonoBehaviour {
         if (deck.Cards.Count < 3) nbCards = deck.Cards.Count;
         for (int i = 0; i < nbCards && deck.Cards.Count > 0; i++)
         {
-            Card c = deck.TakeFirstCard();
-            waste.Add(c);
+            waste.Add(deck.TakeFirstCard());
             yield return new WaitForSeconds(0.2f);
         }
     }
@@ -241,11 +240,10 @@ public class Solitaire2Controller : MonoBehaviour {
         {
             isFinished = true;
             GivePoints(System.Convert.ToInt32(700000f / time));
-            string title = "Solitaire2Victory";
             Dictionary<string, System.Object> param = new Dictionary<string, System.Object>();
             param.Add("points", points);
 
-            Analytics.CustomEvent(title, param);
+            Analytics.CustomEvent("Solitaire2Victory", param);
             if (OnVictory != null) OnVictory(points);
         }
 
