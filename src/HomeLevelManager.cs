@@ -24,9 +24,9 @@ public class HomeLevelManager : MonoBehaviour {
 
 		int i = 0;
 		foreach(GameObject card in cardsLevel) {
-			Vector3 position = card.transform.Find("Front").GetComponent<BoxCollider>().size;
-			position.z = 0.01f;
-			card.transform.Find("Front").GetComponent<BoxCollider>().size = position;
+			Vector3 size = card.transform.Find("Front").GetComponent<BoxCollider>().size;
+			size.z = 0.01f;
+			card.transform.Find("Front").GetComponent<BoxCollider>().size = size;
 			// Pour le niveau actuel
 			if(i == currentLevel) {
 				// On ajoute le script de détection d'événement
