@@ -37,7 +37,7 @@ public class HomeLevelManager : MonoBehaviour {
 				ParticleSystem cloneParticle =
 					Instantiate(cardLevelParticle);
 				cloneParticle.transform.parent = card.transform;
-				cloneParticle.transform.localPosition = new Vector3(0,0,0);
+				cloneParticle.transform.localPosition = Vector3.zero;
 			} else {
 				// Cacher les cartes suivants
 				if(i > currentLevel) {
