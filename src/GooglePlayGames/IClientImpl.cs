@@ -5,7 +5,6 @@
  */
 using System;
 using GooglePlayGames.BasicApi;
-using GooglePlayGames.Native.PInvoke;
 using GooglePlayGames.OurUtils;
 
 namespace GooglePlayGames

@@ -1,5 +1,3 @@
-using System;
-using GooglePlayGames.BasicApi;
 using GooglePlayGames.Native.PInvoke;
 
 namespace GooglePlayGames
