@@ -5,7 +5,7 @@ namespace GooglePlayGames.BasicApi.Quests {
 
 	public enum MilestoneState {
 		/// <summary>
-		/// Represents the completion state た 0
+		/// Represents the completion state == 0
 		/// </summary>
 		NotStarted = 1,
 
