@@ -17,7 +17,7 @@ public class Save {
 	/// Set to true after the first LoadData, even when no file exists, so the file is never read
 	/// again.
 	/// </summary>
-	static bool isLoading = false;
+	static bool isLoaded = false;
 	
     public static string Status() {
 		return PlayerPrefs.GetString(SAVE_PREFIX + "status", "home");
@@ -132,27 +132,27 @@ public class Save {
 	} 
 	
 	public static void SaveCurrentLevel(int currentLevel) {
-	    if (!isLoading)
+	    if (!isLoaded)
 	        LoadData();
 	    ds.currentLevel = currentLevel;
 		SaveData();
 	}
 	
 	public static int CurrentLevel() {
-	    if (!isLoading)
+	    if (!isLoaded)
 	        LoadData();
 	    return ds.currentLevel;
 	}
 	
 	public static void SaveLevelPlayed(int levelPlayed) {
-	    if (!isLoading)
+	    if (!isLoaded)
 	        LoadData();
         ds.levelPlayed = levelPlayed;
 		SaveData();
 	}
 	
 	public static int LevelPlayed() {
-	    if (!isLoading)
+	    if (!isLoaded)
 	        LoadData();
         return ds.levelPlayed;
 	} 
@@ -184,7 +184,7 @@ public class Save {
             }
             file.Close();
         }
-        isLoading = true;
+        isLoaded = true;
     }   
 }
 

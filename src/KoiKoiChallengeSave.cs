@@ -8,7 +8,7 @@ public class KoiKoiChallengeSave {
 
 	private const string SAVE_PREFIX = "hkr_challenge_";
 	private static KoiKoiChallengeDataSave ds = new KoiKoiChallengeDataSave();
-	private static bool isLoading = false;
+	private static bool isLoaded = false;
 
 	public static void SaveBestScore (int score) {
 		if (score > BestScore()) {
@@ -18,7 +18,7 @@ public class KoiKoiChallengeSave {
 	}
 
 	public static int BestScore() {
-		if (!isLoading) {
+		if (!isLoaded) {
 			LoadData ();
 		}
 		return ds.bestScore;
@@ -51,7 +51,7 @@ public class KoiKoiChallengeSave {
 			}
 		}
 
-		isLoading = true;
+		isLoaded = true;
 	}
 }
 

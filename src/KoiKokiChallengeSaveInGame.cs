@@ -7,7 +7,7 @@ public class KoiKoiChallengeSaveInGame {
 
 	private const string SAVE_PREFIX = "hkr_challenge_ig_";
 	private static KoiKoiChallengeInGameDataSave ds = new KoiKoiChallengeInGameDataSave();
-	private static bool isLoading = false;
+	private static bool isLoaded = false;
 
 
 	/** Save */
@@ -25,28 +25,28 @@ public class KoiKoiChallengeSaveInGame {
 	}
 
 	public static int Narutomakis () {
-		if (!isLoading) {
+		if (!isLoaded) {
 			LoadData ();
 		}
 		return ds.narutomakis;
 	}
 
 	public static int GameNumber () {
-		if (!isLoading) {
+		if (!isLoaded) {
 			LoadData ();
 		}
 		return ds.gameNumber;
 	}
 
 	public static int Coins () {
-		if (!isLoading) {
+		if (!isLoaded) {
 			LoadData ();
 		}
 		return ds.coins;
 	}
 
 	public static bool HasSavedGame () {
-		if (!isLoading) {
+		if (!isLoaded) {
 			LoadData ();
 		}
 
@@ -54,7 +54,7 @@ public class KoiKoiChallengeSaveInGame {
 	}
 
 	public static void DeleteSave () {
-		if (!isLoading) {
+		if (!isLoaded) {
 			LoadData ();
 		}
 		ds.canBeResumed = false;
@@ -83,7 +83,7 @@ public class KoiKoiChallengeSaveInGame {
 			}
 		}
 
-		isLoading = true;
+		isLoaded = true;
 	}
 }
 

@@ -5,7 +5,7 @@ public class Solitaire2Save
 {
     const string SAVE_PREFIX = "hkr_solitaire__2_";
     static Solitaire2DataSave ds = new Solitaire2DataSave();
-    static bool isLoading = false;
+    static bool isLoaded = false;
 
 
     public static void SaveBestScore(int score)
@@ -19,7 +19,7 @@ public class Solitaire2Save
 
     public static int BestScore()
     {
-        if (!isLoading) LoadData();
+        if (!isLoaded) LoadData();
         return ds.bestScore;
     }
 
@@ -48,7 +48,7 @@ public class Solitaire2Save
             }
         }
 
-        isLoading = true;
+        isLoaded = true;
     }
 }
 

@@ -10,7 +10,7 @@ public class SolitaireSave {
     const string SAVE_PREFIX = "hkr_solit_";
 
     private static SolitaireDataSave ds = new SolitaireDataSave();
-    private static bool isLoading = false;
+    private static bool isLoaded = false;
 
     public static void SaveNewVictory() {
         ds.victories = ds.victories + 1;
@@ -18,7 +18,7 @@ public class SolitaireSave {
     }
 
     public static int Victories() {
-        if (!isLoading) { LoadData(); }
+        if (!isLoaded) { LoadData(); }
         return ds.victories;
     }
 
@@ -35,7 +35,7 @@ public class SolitaireSave {
             } catch (System.ArgumentException) {
             }
         }
-        isLoading = true;
+        isLoaded = true;
     }
 
 }

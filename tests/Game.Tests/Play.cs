@@ -24,7 +24,7 @@ public static class Play
     public static void NewRun()
     {
         foreach (Type t in new[] { typeof(Save), typeof(SolitaireSave), typeof(Solitaire2Save), typeof(KoiKoiChallengeSave), typeof(KoiKoiChallengeSaveInGame) }) {
-            t.GetField("isLoading", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            t.GetField("isLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             FieldInfo ds = t.GetField("ds", BindingFlags.NonPublic | BindingFlags.Static);
             ds.SetValue(null, Activator.CreateInstance(ds.FieldType, true));
         }
